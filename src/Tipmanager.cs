@@ -1,0 +1,204 @@
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// Shows one hint marker at a time. The marker lives in a static field, so every call reuses or
+/// replaces the same object.
+/// </summary>
+public class Tipmanager : MonoBehaviour {
+    private static Tipmanager _instance;
+
+    public static Tipmanager instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new Tipmanager();
+            }
+            return _instance;
+        }
+    }
+    /// <summary>
+    /// Prefab cached after the first Resources.Load, so later calls skip the load.
+    /// </summary>
+    private static GameObject go;
+
+    private string PrefabPath = "UIPrefab/tip";
+
+    /// <summary>
+    /// Live marker instance. Null when none is shown, and Unity's null check also treats it as null
+    /// after Destroy.
+    /// </summary>
+    private static GameObject tipprefab;
+
+    public void ShowMoveTip(Vector3 beginPos,Vector3 EndPos)
+    {
+        if (go==null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+            // Z is forced to 0 so the marker sits on the 2D plane whatever depth the caller
+            // passes.
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+            // Two restart loops: slides begin to end twice, 1.5s each, then is destroyed after 3s.
+            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+        else
+        {
+            // Kills the running tween without completing it, so the old OnComplete never fires to
+            // destroy the marker being reused.
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+
+    }
+
+    public void ShowMoveTipOnce(Vector3 beginPos, Vector3 EndPos)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+            // One pass only: 1.5s slide, then destroyed.
+            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(1).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(1).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+
+    }
+
+    public void ShowClickTip(Vector3 beginPos)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+            // Four yoyo loops of 1s: up 0.5, down, up, down. It ends back at the start height
+            // after 4s and is then destroyed.
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+
+    }
+
+    public void ShowClickTip(Vector3 beginPos,Vector3 offset)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+            // The offset shifts only the start position. The bob target below is taken from
+            // beginPos.y alone.
+            tipprefab.transform.position = new Vector3(beginPos.x + offset.x , beginPos.y + offset.y, 0);
+            tipprefab.transform.localScale = Vector3.one;
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+
+    }
+
+    /// <summary>
+    /// Variant for placing the marker under a UI transform, with a larger scale and a z of 10.
+    /// </summary>
+    public void ShowClickTipUI(Vector3 beginPos,Transform trans = null)
+    {
+        if (go == null)
+        {
+            go = Resources.Load<GameObject>(PrefabPath);
+        }
+
+        if (tipprefab == null)
+        {
+            tipprefab = Instantiate(go);
+            if (trans != null)
+            {
+                // SetParent keeps the world position by default, and the position is set right
+                // after anyway.
+                tipprefab.transform.SetParent(trans);
+            }        
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            // Scale is set only on a new instance, so a reused marker keeps whatever scale it
+            // already has.
+            tipprefab.transform.localScale = new Vector3(78,78,78);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+        else
+        {
+            tipprefab.transform.DOKill();
+            if (trans!=null)
+            {
+                tipprefab.transform.SetParent(trans);
+            }     
+            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            {
+                Destroy(tipprefab);
+            });
+        }
+
+    }
+}
