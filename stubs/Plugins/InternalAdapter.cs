@@ -1,0 +1,24 @@
+// Stand-in for the native toast plugin bridge: a toast is logged and kept.
+using UnityEngine;
+
+public class InternalAdapter
+{
+    static InternalAdapter instance;
+
+    public static InternalAdapter getInstance()
+    {
+        if (instance == null)
+        {
+            instance = new InternalAdapter();
+        }
+        return instance;
+    }
+
+    public string lastToast { get; private set; }
+
+    public void makeToast(string msg)
+    {
+        Debug.Log("Toast: " + msg);
+        lastToast = msg;
+    }
+}
