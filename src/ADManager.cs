@@ -44,6 +44,10 @@ public class ADManager
     }
     public void Hidebanner()
     {
+        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            AdAdapter.getInstance().hideBanner();
+        }
     }
     /// <summary>
     /// Any ad type other than None counts as available.

@@ -224,8 +224,8 @@ public class AudioPlayer
         PlaySound("wrong");
     }
 	/// <summary>
-	/// Nothing plays here. A clip that is found is only renamed to its path, and a missing one logs
-	/// a warning.
+	/// A clip that is found is named by its path and played through AudioManager; a missing one
+	/// logs a warning.
 	/// </summary>
 	public void PlaySoundEffect( string soundname, float volume = 1.0f, float delay = 0.0f )
     {
@@ -239,6 +239,7 @@ public class AudioPlayer
         if (clip)
         {
             clip.name = uri;
+            AudioManager.Instance.PlaySoundEffect(uri, volume, delay);
             return;
         }
         Debug.LogWarning("Sound not found: " + uri);

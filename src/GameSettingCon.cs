@@ -192,6 +192,7 @@ public class GameSettingCon : MonoBehaviour
         transform.Find("setting/setting/btn_removeadvertising").GetComponent<Button>().onClick.AddListener(() =>
         {
             AudioPlayer.Instance.PlayUIButtonSound();
+            IapManager.instance.BuyNoads();
         });
         transform.Find("setting/setting/btn_evaluation").GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -203,7 +204,7 @@ public class GameSettingCon : MonoBehaviour
             }
             else
             {
-                Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.logical3");
+                Application.OpenURL(storeUrl);
             }
         });
         transform.Find("setting/setting/btn_chooselanguage").GetComponent<Button>().onClick.AddListener(() =>
@@ -215,6 +216,7 @@ public class GameSettingCon : MonoBehaviour
         transform.Find("setting/setting/btn_restore").GetComponent<Button>().onClick.AddListener(() => 
         {
             AudioPlayer.Instance.PlayUIButtonSound();
+            IapManager.instance.Restore();
         });
         transform.Find("setting/setting/btn_serviceTerms").GetComponent<Button>().onClick.AddListener(() =>
         {
@@ -278,7 +280,7 @@ public class GameSettingCon : MonoBehaviour
             isChina = false;
             RefreshText();
             // The start scene's parent UI is refreshed after a language change; in other scenes no
-            // UI_Start is looked up. The French button skips this step.
+            // UI_Start is looked up.
             if (SceneManager.GetActiveScene().name == "Start")
             {
                 transform.parent.GetComponent<UI_Start>().ChangeSign();
@@ -305,6 +307,10 @@ public class GameSettingCon : MonoBehaviour
             SetChooseButton();
             isChina = false;
             RefreshText();
+            if (SceneManager.GetActiveScene().name == "Start")
+            {
+                transform.parent.GetComponent<UI_Start>().ChangeSign();
+            }
         });
         transform.Find("setting/setting/chooseLanguage/Content/btn_German").GetComponent<Button>().onClick.AddListener(() => {
 
@@ -325,10 +331,8 @@ public class GameSettingCon : MonoBehaviour
             LanguageManager.instance.setLangeuage("Spanish");
             transform.Find("setting/setting/chooseLanguage").gameObject.SetActive(false);
             SetChooseButton();
-            // Here RefreshText runs before isChina is reset, so the social page still follows the
-            // previous flag until the next refresh.
-            RefreshText();
             isChina = false;
+            RefreshText();
             if (SceneManager.GetActiveScene().name == "Start")
             {
                 transform.parent.GetComponent<UI_Start>().ChangeSign();
@@ -624,10 +628,11 @@ public class GameSettingCon : MonoBehaviour
                 // The about button is shown or hidden on each successful check according to the
                 // "kefu" switch, so its visibility is settled here and not in Start.
                 transform.Find("setting/setting/btn_about").gameObject.SetActive(IapManager.instance.SwitchState("kefu"));
-                // Passing the check opens the settings panel, but JumpToOther is never called
-                // here, so the action stored in currentType by a guarded button is not carried out
-                // by this handler.
+                // Passing the check opens the settings panel and carries out, once, the action a
+                // guarded button left in currentType.
                 transform.Find("setting").gameObject.SetActive(true);
+                JumpToOther();
+                currentType = confirmType.none;
             }
             else
             {
@@ -863,15 +868,16 @@ public class GameSettingCon : MonoBehaviour
     }
 
 
+    public const string storeUrl = "https://play.google.com/store/apps/details?id=com.example.logical3";
     private const string serviceUrl = "http://www.examplestudio.example/ios/Terms_of_sevrice.html";
     private const string privacyUrl = "http://www.examplestudio.example/ios/Privacy_policy.html";
     private const string wechatUrl = "https://mp.weixin.qq.com/mp/profile_ext?action=home&__biz=YOUR_WECHAT_BIZ_ID&scene=124#wechat_redirect";
-    private const string twtterUrl = "http://twitter.com/ExampleStudio";
+    public const string twtterUrl = "http://twitter.com/ExampleStudio";
     private const string youkuUrl = "http://i.youku.com/examplestudio";
-    private const string instaUrl = "http://www.instagram.com/examplestudiogames/";
-    private const string facebookUrl = "http://www.facebook.com/examplestudiogame";
-    private const string microblogUrl = "http://weibo.com/examplestudio";
-    private const string youtubeUrl = "https://www.youtube.com/channel/YOUR_CHANNEL_ID";
+    public const string instaUrl = "http://www.instagram.com/examplestudiogames/";
+    public const string facebookUrl = "http://www.facebook.com/examplestudiogame";
+    public const string microblogUrl = "http://weibo.com/examplestudio";
+    public const string youtubeUrl = "https://www.youtube.com/channel/YOUR_CHANNEL_ID";
 
     /// <summary>
     /// True when the current language is simplified or traditional Chinese; chooses which social

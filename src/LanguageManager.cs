@@ -96,6 +96,11 @@ public class LanguageManager {
 				CurrentFont = Resources.Load("Font/English") as Font;
 
 				break;
+			case "Japanese":
+				currentUILanguage = UIjd["Language"][0]["Japanese"][0];
+				CurrentFont = Resources.Load("Font/Japanese") as Font;
+
+				break;
 			default:
 				break;
 		}
@@ -152,6 +157,10 @@ public class LanguageManager {
 				break;
 			case "Dutch":
 				localLang = "Dutch";
+				setLangeuage(localLang);
+				break;
+			case "Japanese":
+				localLang = "Japanese";
 				setLangeuage(localLang);
 				break;
             default:

@@ -96,9 +96,10 @@ public class LevelUp2 : MonoBehaviour {
                             AudioPlayer.Instance.PlayUIButtonSound();
                             hit.collider.gameObject.GetComponent<BoxCollider2D>().enabled = false;
                             hit.collider.gameObject.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(TexPath + "balloon5-2");
-                            // This variant fades out with no OnComplete, so its object is never
-                            // destroyed.
-                            hit.collider.gameObject.GetComponent<SpriteRenderer>().DOFade(0, 0.5f);
+                            hit.collider.gameObject.GetComponent<SpriteRenderer>().DOFade(0, 0.5f).OnComplete(delegate ()
+                            {
+                                Destroy(hit.collider.gameObject);
+                            });
                         }
                         else if (hit.collider.gameObject.name == "6")
                         {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Lazy singleton; its web page, store and share hooks are empty bodies.
+/// Lazy singleton that opens web and store pages and hands shares to the share plugin.
 /// </summary>
 public class OpenWebPage
 {
@@ -20,49 +20,51 @@ public class OpenWebPage
 
     public void OpenPage(string url)
     { 
-        
+        Application.OpenURL(url);
     }
 
     #region 公司的社交账号
 
     public void OpenINS()
     { 
-        
+        OpenPage(GameSettingCon.instaUrl);
     }
     public void OpenTwitter()
     {
-        
+        OpenPage(GameSettingCon.twtterUrl);
     }
 
     public void OpenYoutube()
     {
-        
+        OpenPage(GameSettingCon.youtubeUrl);
     }
     public void OpenFacebook()
     {
-        
+        OpenPage(GameSettingCon.facebookUrl);
     }
     public void OpenWeibo()
     {
-        
+        OpenPage(GameSettingCon.microblogUrl);
     }
 
     #endregion
 
     public void OpenEvaluationAppstore()
     {
+        OpenPage(GameSettingCon.storeUrl);
     }
 
    
 
     public void ShowRestoreBox()
     {
-        // msg is fetched but nothing is shown with it.
         string msg = LanguageManager.instance.GetUILanguage()["restoreMessage"].ToString();
+        PluginManager.Instance.ShowHint(msg);
     }
 
     public void OpenAppstore()
     {
+        OpenPage(GameSettingCon.storeUrl);
     }
 
     /// <summary>
@@ -76,11 +78,11 @@ public class OpenWebPage
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-
+            PluginManager.Instance.sharePlugin.ShareImage(message, imgBytes, imgBytes.Length);
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-
+            PluginManager.Instance.sharePlugin.ShareImage(message, imgBytes, imgBytes.Length);
         }
     }
 }

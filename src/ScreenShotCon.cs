@@ -28,7 +28,7 @@ public class ScreenShotCon  {
     }
 	
 	public void CaptureScreenShot(Rect rect){
-		
+		CaptureByCamera(Camera.main, rect);
 	}
 	
     public Texture2D GetShotTex()

@@ -137,11 +137,10 @@ public class Tipmanager : MonoBehaviour {
         if (tipprefab == null)
         {
             tipprefab = Instantiate(go);
-            // The offset shifts only the start position. The bob target below is taken from
-            // beginPos.y alone.
+            // The offset shifts the start position, and the marker bobs 0.5 above that start.
             tipprefab.transform.position = new Vector3(beginPos.x + offset.x , beginPos.y + offset.y, 0);
             tipprefab.transform.localScale = Vector3.one;
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
                 Destroy(tipprefab);
             });
@@ -150,7 +149,7 @@ public class Tipmanager : MonoBehaviour {
         {
             tipprefab.transform.DOKill();
             tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
                 Destroy(tipprefab);
             });

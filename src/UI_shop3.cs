@@ -119,7 +119,6 @@ public class UI_shop3 : MonoBehaviour
     {
         btnType = 2;
         AudioPlayer.Instance.PlayUIButtonSound();
-        AudioPlayer.Instance.PlayUIButtonSound();
         if (IapManager.instance.SwitchState("pay_estimate"))
         {
             parentalGate = UIManager.instance.ShowParentalGate(GameObject.Find("Canvas").transform);

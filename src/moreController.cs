@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.Networking;
 using LitJson;
 using DG.Tweening;
-using DravaFen.Core;
 using UnityEngine.Events;
 public class moreController : MonoBehaviour
 {

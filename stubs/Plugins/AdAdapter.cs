@@ -37,6 +37,12 @@ public class AdAdapter
         bannerShown = true;
     }
 
+    public void hideBanner()
+    {
+        Debug.Log("AdAdapter.hideBanner");
+        bannerShown = false;
+    }
+
     public void showNativeIconAd(string eventType, int x, int y, int width, int height)
     {
         Debug.Log("AdAdapter.showNativeIconAd " + eventType + " " + x + "," + y + " " + width + "x" + height);

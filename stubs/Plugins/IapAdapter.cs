@@ -30,6 +30,7 @@ public class IapAdapter
 
     void Send(string method, string message)
     {
+        Debug.Log("IapAdapter -> " + gameObjectName + "." + method + "(" + message + ")");
         GameObject.Find(gameObjectName).SendMessage(method, message);
     }
 

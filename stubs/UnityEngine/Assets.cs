@@ -261,11 +261,26 @@ namespace UnityEngine
             return tokens;
         }
 
+        static Dictionary<string, Type> types;
+        /// <summary>A component class by full or short name, from the program's assemblies beside it, as Unity loads the game's scripts.</summary>
         static Type TypeOf(string name)
         {
-            var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
-                .FirstOrDefault(t => typeof(Component).IsAssignableFrom(t) && (t.FullName == name || t.Name == name));
-            return type ?? throw new InvalidOperationException("layout: no component named " + name);
+            if (types == null)
+            {
+                types = new Dictionary<string, Type>();
+                foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+                {
+                    Type[] all;
+                    try { all = Assembly.Load(AssemblyName.GetAssemblyName(file)).GetTypes(); }
+                    catch (Exception) { continue; }
+                    foreach (var t in all.Where(t => typeof(Component).IsAssignableFrom(t)))
+                    {
+                        types[t.FullName] = t;
+                        types.TryAdd(t.Name, t);
+                    }
+                }
+            }
+            return types.TryGetValue(name, out var type) ? type : throw new InvalidOperationException("layout: no component named " + name);
         }
 
         static void Set(Component c, string field, string value, List<GameObject> roots)
