@@ -322,7 +322,7 @@ namespace UnityEngine
         public void Translate(Vector3 v) => position += v;
         public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
+        public new T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public new T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             World.Tree(gameObject).Where(g => includeInactive || g.activeInHierarchy || g.template).SelectMany(g => g.GetComponents<T>()).ToArray();
         public new T GetComponentInParent<T>()
