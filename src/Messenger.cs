@@ -15,15 +15,6 @@ public static class Messenger
 		m_listeners[eventName] = listeners + listener;
 	}
 
-	public static void RemoveListener(string eventName, Action<object> listener)
-	{
-		Action<object> listeners;
-		if (m_listeners.TryGetValue(eventName, out listeners))
-		{
-			m_listeners[eventName] = listeners - listener;
-		}
-	}
-
 	public static void DispatchEvent(string eventName, object arg)
 	{
 		Action<object> listeners;
