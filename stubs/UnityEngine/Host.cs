@@ -57,14 +57,15 @@ public static class Host
         data.pointerDrag = handler;
         Input.button = true;
         EventSystem.Execute<IPointerDownHandler>(EventSystem.Handler<IPointerDownHandler>(target), h => h.OnPointerDown(data));
-        data.dragging = true;
-        EventSystem.Execute<IBeginDragHandler>(EventSystem.Handler<IBeginDragHandler>(target), h => h.OnBeginDrag(data));
         for (int i = 1; i <= steps; i++)
         {
             var next = Vector2.Lerp(from, to, (float)i / steps);
             data.delta = next - data.position;
             data.position = next;
             Input.mousePosition = next;
+            // As in Unity's input module, the drag begins on the first move, with that move's position and delta.
+            if (i == 1) EventSystem.Execute<IBeginDragHandler>(EventSystem.Handler<IBeginDragHandler>(target), h => h.OnBeginDrag(data));
+            data.dragging = true;
             EventSystem.Execute<IDragHandler>(handler, h => h.OnDrag(data));
             World.Frame(1f / 60);
         }
