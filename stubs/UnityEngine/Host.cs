@@ -19,14 +19,14 @@ public static class Host
         for (float t = 0; t < seconds - 1e-4f; t += frame) World.Frame(frame);
     }
 
-    /// <summary>Steps frames until the condition holds or the game time runs out; real time also passes, for downloads.</summary>
+    /// <summary>Steps frames until the condition holds or the game time runs out; frames are paced in real time, for downloads.</summary>
     public static bool RunUntil(Func<bool> done, float seconds, float frame = 1f / 60)
     {
         for (float t = 0; t < seconds; t += frame)
         {
             if (done()) return true;
             World.Frame(frame);
-            System.Threading.Thread.Sleep(1);
+            System.Threading.Thread.Sleep((int)(frame * 1000));
         }
         return done();
     }
