@@ -25,7 +25,7 @@ public class SettingsTest : GameTest
     {
         var s = StartGame();
         Host.Run(2.1f);
-        Host.Click("Canvas/btn_parent");
+        Host.Click("Canvas/btn_setting");
         Host.Run(1f / 60);
         return s;
     }
@@ -40,7 +40,7 @@ public class SettingsTest : GameTest
         Host.Click(P + "number/btn_quit");
         Assert.False(Active(s, "number"));
         Assert.Equal("GameManager", s.transform.parent.name);
-        Host.Click("Canvas/btn_parent");
+        Host.Click("Canvas/btn_setting");
         var year = Year(30);
         foreach (var c in year + "9") Host.Click(P + "number/btn_" + c);
         Host.Click(P + "number/btn_delete");
@@ -120,7 +120,7 @@ public class SettingsTest : GameTest
         Assert.Equal(1, Count(page));
         Enter(P, Year(30));
         Assert.Equal(2, Count(page));
-        Host.Click("Canvas/btn_parent");
+        Host.Click("Canvas/btn_setting");
         Enter(P, Year(30));
         Assert.Equal(2, Count(page));
     }
