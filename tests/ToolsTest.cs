@@ -53,7 +53,7 @@ public class ToolsTest : GameTest
         Host.Run(0.4f);
         Assert.Equal(0, icon.localPosition.y, 3);
         var tray = content.localPosition;
-        var to = tool.transform.position + Vector3.up * 2;
+        var to = tool.transform.position + new Vector3(0, 2, 0);
         Host.Drag(tool, to);
         Assert.True(Vector3.Distance(to, tool.transform.position) < 0.01f);
         Assert.Equal(tray, content.localPosition);

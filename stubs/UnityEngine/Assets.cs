@@ -13,7 +13,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
     }
 
     public class Font : Object { }
@@ -48,7 +47,6 @@ namespace UnityEngine
             pixels = new Color[w * h];
         }
         public Color GetPixel(int x, int y) => pixels[y * width + x];
-        public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
         /// <summary>Copies a rectangle of the active render texture into this one at (destX, destY).</summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
         {
@@ -129,7 +127,7 @@ namespace UnityEngine
                 switch (ext)
                 {
                     case ".txt": case ".json": case ".bytes":
-                        asset = new TextAsset { name = name, text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+                        asset = new TextAsset { name = name, text = File.ReadAllText(file) };
                         break;
                     case ".png": case ".jpg":
                         var tex = new Texture2D(2, 2) { name = name };

@@ -31,12 +31,6 @@ namespace UnityEngine
         {
             if (Alive(obj)) World.destroyQueue.Add(obj);
         }
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0) Destroy(obj);
-            else World.Later(t, () => Destroy(obj));
-        }
-        public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -55,8 +49,6 @@ namespace UnityEngine
         }
         public static Object Instantiate(Object original) => World.Clone(original, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
-
-        public static T FindObjectOfType<T>() where T : Object => World.AllComponents(false).OfType<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
@@ -66,7 +58,6 @@ namespace UnityEngine
         internal bool persistent;
         internal bool template;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -75,10 +66,6 @@ namespace UnityEngine
             template = World.buildingTemplate;
             components.Add(new RectTransform { gameObjectField = this });
             if (!template) World.roots.Add(this);
-        }
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (var t in types) AddComponent(t);
         }
 
         public Transform transform => (Transform)components[0];
@@ -112,7 +99,6 @@ namespace UnityEngine
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
@@ -138,10 +124,6 @@ namespace UnityEngine
             }
             return World.AllObjects().FirstOrDefault(g => g.live && g.name == name);
         }
-        public static GameObject FindWithTag(string tag) => World.AllObjects().FirstOrDefault(g => g.live && g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => World.AllObjects().Where(g => g.live && g.tag == tag).ToArray();
-        public bool CompareTag(string t) => tag == t;
     }
 
     public class Component : Object
@@ -154,11 +136,9 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
         public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
         public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObjectField.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectField.GetComponentInParent<T>();
         public void SendMessage(string methodName, object value = null) => gameObjectField.SendMessage(methodName, value);
-        public bool CompareTag(string t) => gameObjectField.tag == t;
     }
 
     public class Behaviour : Component
@@ -193,7 +173,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -211,17 +190,11 @@ namespace UnityEngine
             co.methodName = methodName;
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopCoroutine(string methodName) { foreach (var c in World.coroutines.Where(c => c.owner == (object)this && c.methodName == methodName)) c.done = true; }
-        public void StopAllCoroutines() { foreach (var c in World.coroutines.Where(c => c.owner == (object)this)) c.done = true; }
 
         public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, interval = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, interval = repeatRate });
         public void CancelInvoke() => World.invokes.RemoveAll(i => i.owner == (object)this);
         public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => World.invokes.Any(i => i.owner == (object)this && i.method == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable
@@ -269,20 +242,12 @@ namespace UnityEngine
         public Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentField == null ? World.roots.IndexOf(gameObject) : parentField.children.IndexOf(this);
         public void SetAsLastSibling()
         {
             var list = parentField?.children;
             if (list == null) return;
             list.Remove(this);
             list.Add(this);
-        }
-        public void SetAsFirstSibling()
-        {
-            var list = parentField?.children;
-            if (list == null) return;
-            list.Remove(this);
-            list.Insert(0, this);
         }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
@@ -297,7 +262,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
 
         public Vector3 lossyScale => parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale);
         public Vector3 position
@@ -319,10 +283,7 @@ namespace UnityEngine
             var v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public void Translate(Vector3 v) => position += v;
-        public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 
-        public new T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
         public new T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             World.Tree(gameObject).Where(g => includeInactive || g.activeInHierarchy || g.template).SelectMany(g => g.GetComponents<T>()).ToArray();
         public new T GetComponentInParent<T>()
@@ -372,12 +333,6 @@ namespace UnityEngine
             }
         }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y);
-            else sizeDelta = new Vector2(sizeDelta.x, size);
-        }
-        public enum Axis { Horizontal, Vertical }
     }
 
     /// <summary>The running game's objects, coroutines, timers and the frame loop.</summary>
@@ -391,9 +346,7 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static Action<string> sceneBuilder;
 
-        internal class Invocation { public MonoBehaviour owner; public string method; public float at, interval; public Action action; }
-
-        internal static void Later(float seconds, Action action) => invokes.Add(new Invocation { action = action, at = Time.time + seconds, interval = -1 });
+        internal class Invocation { public MonoBehaviour owner; public string method; public float at, interval; }
 
         internal static IEnumerable<GameObject> Tree(GameObject go)
         {
@@ -517,7 +470,7 @@ namespace UnityEngine
         {
             var prev = buildingTemplate;
             buildingTemplate = false;
-            var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, activeSelfField = src.activeSelfField };
+            var go = new GameObject(src.name) { tag = src.tag, activeSelfField = src.activeSelfField };
             buildingTemplate = prev;
             map[src] = go;
             var st = (RectTransform)src.transform;
@@ -586,7 +539,6 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             Time.time += dt;
-            Time.frameCount++;
             var behaviours = AllComponents().OfType<MonoBehaviour>().Where(b => b.enabled && b.awoken).ToList();
             foreach (var b in behaviours.Where(b => !b.started))
             {
@@ -603,9 +555,9 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
             foreach (var inv in invokes.Where(i => Time.time >= i.at - 1e-5f).ToList())
             {
-                if (inv.action == null && !inv.owner) { invokes.Remove(inv); continue; }
+                if (!inv.owner) { invokes.Remove(inv); continue; }
                 if (inv.interval > 0) inv.at += inv.interval; else invokes.Remove(inv);
-                if (inv.action != null) inv.action(); else Call(inv.owner, inv.method);
+                Call(inv.owner, inv.method);
             }
             foreach (var b in behaviours.Where(b => b && b.isActiveAndEnabled)) Call(b, "LateUpdate");
             EndOfFrame();
@@ -646,10 +598,4 @@ namespace UnityEngine
     public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

@@ -40,8 +40,6 @@ public static class Host
     {
         if (EventSystem.current == null) return;
         var data = Pointer(target.transform.position);
-        EventSystem.Execute<IPointerDownHandler>(EventSystem.Handler<IPointerDownHandler>(target), h => h.OnPointerDown(data));
-        EventSystem.Execute<IPointerUpHandler>(EventSystem.Handler<IPointerUpHandler>(target), h => h.OnPointerUp(data));
         EventSystem.Execute<IPointerClickHandler>(EventSystem.Handler<IPointerClickHandler>(target), h => h.OnPointerClick(data));
     }
 
@@ -54,9 +52,7 @@ public static class Host
         Vector2 from = cam.WorldToScreenPoint(target.transform.position), to = cam.WorldToScreenPoint(toWorld);
         var data = Pointer(target.transform.position);
         var handler = EventSystem.Handler<IDragHandler>(target);
-        data.pointerDrag = handler;
         Input.button = true;
-        EventSystem.Execute<IPointerDownHandler>(EventSystem.Handler<IPointerDownHandler>(target), h => h.OnPointerDown(data));
         for (int i = 1; i <= steps; i++)
         {
             var next = Vector2.Lerp(from, to, (float)i / steps);
@@ -71,7 +67,6 @@ public static class Host
         }
         Input.button = false;
         EventSystem.Execute<IEndDragHandler>(EventSystem.Handler<IEndDragHandler>(target), h => h.OnEndDrag(data));
-        EventSystem.Execute<IPointerUpHandler>(EventSystem.Handler<IPointerUpHandler>(target), h => h.OnPointerUp(data));
         data.dragging = false;
     }
 

@@ -38,7 +38,6 @@ namespace UnityEngine
             }
         }
         public static string dataPath => persistentDataPath;
-        public static bool isPlaying => true;
         public static bool isQuit;
         public static string lastOpenedURL;
         public static void OpenURL(string url)
@@ -57,10 +56,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
-        public static float timeScale = 1;
-        public static float realtimeSinceStartup => time;
-        public static float unscaledDeltaTime => deltaTime;
     }
 
     public static class Screen
@@ -74,7 +69,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         internal static bool button;
         public static bool GetMouseButton(int button) => Input.button;
-        public static bool GetMouseButtonDown(int button) => Input.button;
     }
 
     public static class Debug
@@ -87,7 +81,6 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(message?.ToString());
         public static void LogWarning(object message) => Write("Warning: " + message);
-        public static void LogError(object message) => Write("Error: " + message);
         public static void LogException(Exception e) => Write("Exception: " + e);
     }
 
@@ -118,13 +111,9 @@ namespace UnityEngine
         }
         static string Get(string key, string prefix) => Values.TryGetValue(key, out var v) && v.StartsWith(prefix) ? v.Substring(2) : null;
         public static void SetInt(string key, int value) => Set(key, "i:" + value);
-        public static void SetFloat(string key, float value) => Set(key, "f:" + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, "s:" + value);
         public static int GetInt(string key, int defaultValue = 0) => Get(key, "i:") is string v ? int.Parse(v) : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Get(key, "f:") is string v ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, "s:") ?? defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() => System.IO.File.WriteAllText(File, System.Text.Json.JsonSerializer.Serialize(Values));
     }
@@ -133,7 +122,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public Color backgroundColor = Color.black;
         public RenderTexture targetTexture;
         public static Camera main => World.AllComponents().OfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
@@ -169,14 +157,10 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1;
-        public bool playOnAwake;
-        public bool mute;
         float startedAt = float.NaN;
         public bool isPlaying => !float.IsNaN(startedAt) && clip != null && Time.time >= startedAt - 1e-5f && (loop || Time.time < startedAt + clip.length);
         public void Play() => startedAt = Time.time;
-        public void PlayDelayed(float delay) => startedAt = Time.time + delay;
         public void Stop() => startedAt = float.NaN;
-        public void Pause() => Stop();
     }
 
     public static class AudioListener
@@ -218,28 +202,20 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float mass = 1;
         public float gravityScale = 1;
-        public bool isKinematic;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity = velocity + force / mass * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
+            velocity = velocity + force * (mode == ForceMode2D.Impulse ? 1 : Time.deltaTime);
         internal void Step(float dt)
         {
-            if (!isKinematic) velocity = velocity + Physics2D.gravity * gravityScale * dt;
+            velocity = velocity + Physics2D.gravity * gravityScale * dt;
             transform.position = transform.position + (Vector3)(velocity * dt);
         }
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-        public int sortingOrder;
-    }
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class ParticleSystem : MonoBehaviour
@@ -259,7 +235,6 @@ namespace UnityEngine
         {
             currentState = stateName;
         }
-        public void Play(string stateName) => currentState = stateName;
     }
 
     /// <summary>A real HTTP GET; the setting http_proxy points it at a proxy.</summary>
@@ -272,15 +247,6 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public bool isDone => task.IsCompleted;
         public string text => System.Text.Encoding.UTF8.GetString(bytes);
-        public Texture2D texture
-        {
-            get
-            {
-                var t = new Texture2D(2, 2);
-                t.LoadImage(bytes);
-                return t;
-            }
-        }
 
         public WWW(string url)
         {

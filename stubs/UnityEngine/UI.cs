@@ -33,8 +33,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
             InvokePersistent();
@@ -46,8 +44,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0)
         {
             InvokePersistent();
@@ -60,23 +56,16 @@ namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public class BaseEventData { }
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position;
         public Vector2 pressPosition;
         public Vector2 delta;
         public bool dragging;
-        public GameObject pointerPress;
-        public GameObject pointerDrag;
-        public Camera pressEventCamera => Camera.main;
-        public Camera enterEventCamera => Camera.main;
         public PointerEventData(EventSystem eventSystem) { }
     }
 
@@ -129,34 +118,23 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : Graphic
-    {
-        public Texture texture;
-    }
-
     public class Text : Graphic
     {
         public string text = "";
         public Font font;
-        public int fontSize = 14;
     }
 
-    public class Selectable : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : MonoBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : MonoBehaviour, IPointerClickHandler
     {
         public class ToggleEvent : Events.UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
@@ -178,16 +156,13 @@ namespace UnityEngine.UI
         }
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled && !(isOn && group != null && !group.allowSwitchOff)) isOn = !isOn;
+            if (isActiveAndEnabled && !(isOn && group != null)) isOn = !isOn;
         }
     }
 
-    public class ToggleGroup : MonoBehaviour
-    {
-        public bool allowSwitchOff;
-    }
+    public class ToggleGroup : MonoBehaviour { }
 
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         public string text = "";
     }
@@ -231,7 +206,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() => active;
         public static void LoadScene(string sceneName) => World.pendingScene = sceneName;
-        public static void LoadScene(int index) => World.pendingScene = buildOrder[index];
         internal static void SetActive(string name) => active = new Scene { name = name, buildIndex = Array.IndexOf(buildOrder, name) };
         internal static void RaiseLoaded() => sceneLoaded?.Invoke(active, LoadSceneMode.Single);
     }
