@@ -77,14 +77,9 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (activeSelfField == value) return;
-            bool before = live;
+            var before = World.Live(this);
             activeSelfField = value;
-            if (template || before == live) return;
-            foreach (var go in World.Tree(this).Where(g => g.activeSelfField || g == this).ToList())
-            {
-                if (value && go.live) World.Activate(go);
-                if (!value) World.Deactivate(go);
-            }
+            World.Changed(this, before);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -216,7 +211,7 @@ namespace UnityEngine
         {
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
-            bool wasLive = gameObject.live;
+            var before = World.Live(gameObject);
             if (parentField != null) parentField.children.Remove(this);
             else World.roots.Remove(gameObject);
             parentField = p;
@@ -229,13 +224,7 @@ namespace UnityEngine
                 var ps = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            if (gameObject.live != wasLive)
-            {
-                foreach (var go in World.Tree(gameObject).ToList())
-                {
-                    if (go.live) World.Activate(go); else World.Deactivate(go);
-                }
-            }
+            World.Changed(gameObject, before);
         }
         static float Div(float a, float b) => b == 0 ? a : a / b;
 
@@ -354,6 +343,14 @@ namespace UnityEngine
             foreach (var c in go.transform.children.ToList())
                 foreach (var g in Tree(c.gameObject)) yield return g;
         }
+        internal static List<GameObject> Live(GameObject root) => Tree(root).Where(g => g.live).ToList();
+        /// <summary>Awakes or enables what a change made live, disables what it took out.</summary>
+        internal static void Changed(GameObject root, List<GameObject> before)
+        {
+            var after = Live(root);
+            foreach (var g in before.Except(after)) Deactivate(g);
+            foreach (var g in after.Except(before)) Activate(g);
+        }
         internal static IEnumerable<GameObject> AllObjects() => roots.ToList().SelectMany(Tree);
         internal static IEnumerable<Component> AllComponents(bool liveOnly = true) =>
             AllObjects().Where(g => !liveOnly || g.live).SelectMany(g => g.components.Where(c => !c.destroyed).ToList());
@@ -459,11 +456,8 @@ namespace UnityEngine
             copy.name = srcGo.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)pair.Value, map);
-            copy.transform.localPosition = srcGo.transform.localPosition;
-            copy.transform.localRotation = srcGo.transform.localRotation;
-            copy.transform.localScale = srcGo.transform.localScale;
             if (parent != null) copy.transform.SetParent(parent, false);
-            if (copy.live) foreach (var g in Tree(copy).Where(g => g.live).ToList()) Activate(g);
+            foreach (var g in Live(copy)) Activate(g);
             return (Object)map[original];
         }
         static GameObject CopyTree(GameObject src, Dictionary<object, object> map)
