@@ -666,10 +666,12 @@ public class GameSettingCon : MonoBehaviour
 
     /// <summary>
     /// Opens the panel with the birth-year pad in front and the general settings page behind it,
-    /// shown only once the year is accepted; any earlier entry is cleared.
+    /// shown only once the year is accepted; any earlier entry and any action a guarded button
+    /// left pending are cleared.
     /// </summary>
     public void normalSetting()
     {
+        currentType = confirmType.none;
         date.Remove(0, date.Length);
         transform.Find("number/txt_date").GetComponent<Text>().text = date.ToString();
         transform.Find("setting").gameObject.SetActive(false);

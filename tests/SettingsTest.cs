@@ -123,6 +123,12 @@ public class SettingsTest : GameTest
         Host.Click("Canvas/btn_setting");
         Enter(P, Year(30));
         Assert.Equal(2, Count(page));
+        Host.Click(P + "setting/btn_" + button.Split('/')[0]);
+        Host.Click(P + "setting/" + button);
+        Host.Click(P + "number/btn_quit");
+        Host.Click("Canvas/btn_setting");
+        Enter(P, Year(30));
+        Assert.Equal(2, Count(page));
     }
 
     [Theory, InlineData(15, false), InlineData(16, true), InlineData(100, true), InlineData(101, false), InlineData(null, false)]
