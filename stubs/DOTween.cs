@@ -310,21 +310,21 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return To(target, () => target.color.a, a =>
-            {
-                Color c = target.color;
-                c.a = a;
-                target.color = c;
-            }, endValue, duration);
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return To(target, () => target.color.a, a =>
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        static Tweener Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            return To(target, () => get().a, a =>
             {
-                Color c = target.color;
+                Color c = get();
                 c.a = a;
-                target.color = c;
+                set(c);
             }, endValue, duration);
         }
 

@@ -352,8 +352,8 @@ namespace UnityEngine
             foreach (var g in after.Except(before)) Activate(g);
         }
         internal static IEnumerable<GameObject> AllObjects() => roots.ToList().SelectMany(Tree);
-        internal static IEnumerable<Component> AllComponents(bool liveOnly = true) =>
-            AllObjects().Where(g => !liveOnly || g.live).SelectMany(g => g.components.Where(c => !c.destroyed).ToList());
+        internal static IEnumerable<Component> AllComponents() =>
+            AllObjects().Where(g => g.live).SelectMany(g => g.components.Where(c => !c.destroyed).ToList());
 
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static MethodInfo Method(Type type, string name)
