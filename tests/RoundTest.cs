@@ -97,7 +97,8 @@ public class RoundTest : GameTest
         var heights = balloons.Select(b => b.position.y).ToList();
         Host.Run(0.5f);
         Assert.All(balloons.Zip(heights), p => Assert.True(p.First.position.y > p.Second));
-        Host.Touch(Camera.main.WorldToScreenPoint(balloons[0].position));
+        // The tools scene's ball sits at the origin; touch a balloon clear of it.
+        Host.Touch(Camera.main.WorldToScreenPoint(balloons.First(b => ((Vector2)b.position).magnitude > 1.5f).position));
         var popped = balloons.Single(b => !b.GetComponent<BoxCollider2D>().enabled);
         Host.Run(0.25f);
         Assert.InRange(popped.GetComponent<SpriteRenderer>().color.a, 0.01f, 0.99f);
