@@ -3,8 +3,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Runs actions after a delay of game time, once or repeating, from an object kept across scene
-/// loads, so a scene change does not drop what is scheduled.
+/// Runs actions after a delay of game time, once or repeating, from an ordinary object of the
+/// active scene, so a schedule ends with the scene that made it.
 /// </summary>
 public class ScheduleManager : MonoBehaviour
 {
@@ -18,7 +18,6 @@ public class ScheduleManager : MonoBehaviour
         if (_instance == null)
         {
             _instance = new GameObject("[ScheduleManager]").AddComponent<ScheduleManager>();
-            DontDestroyOnLoad(_instance.gameObject);
         }
         _instance.StartCoroutine(Run(action, delay, repeat, interval));
     }

@@ -32,6 +32,8 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
 	protected Vector3 m_beginPos;
 
+	bool m_goingBack;
+
 	public void OnBeginDrag(PointerEventData eventData)
 	{
 		isDragging = false;
@@ -49,10 +51,14 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 				}
 			}
 		}
-		OnPrevBeginDragAction?.Invoke(this, eventData);
-		m_beginPos = transform.position;
+		if (OnPrevBeginDragAction != null)
+			OnPrevBeginDragAction(this, eventData);
+		// A card grabbed while BackPosition still runs keeps the start of its first drag.
+		if (!m_goingBack)
+			m_beginPos = transform.position;
 		isDragging = true;
-		OnBeginDragAction?.Invoke(this, eventData);
+		if (OnBeginDragAction != null)
+			OnBeginDragAction(this, eventData);
 	}
 
 	public void OnDrag(PointerEventData eventData)
@@ -64,7 +70,8 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 		}
 		dragTargetWorldPos = Camera.main.ScreenToWorldPoint(eventData.position);
 		dragTargetWorldPos.z = transform.position.z;
-		OnDragAction?.Invoke(this, eventData);
+		if (OnDragAction != null)
+			OnDragAction(this, eventData);
 		transform.position = dragTargetWorldPos;
 	}
 
@@ -75,15 +82,8 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 			return;
 		}
 		isDragging = false;
-		OnEndDragAction?.Invoke(this, eventData);
-	}
-
-	/// <summary>
-	/// A drag cut short by disabling gets no end event, so it ends here.
-	/// </summary>
-	void OnDisable()
-	{
-		isDragging = false;
+		if (OnEndDragAction != null)
+			OnEndDragAction(this, eventData);
 	}
 
 	/// <summary>
@@ -91,9 +91,12 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 	/// </summary>
 	public void BackPosition()
 	{
+		m_goingBack = true;
 		transform.DOMove(m_beginPos, 0.2f).OnComplete(() =>
 		{
-			OnTweenOverAction?.Invoke(this);
+			m_goingBack = false;
+			if (OnTweenOverAction != null)
+				OnTweenOverAction(this);
 		});
 	}
 }

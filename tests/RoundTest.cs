@@ -64,9 +64,22 @@ public class RoundTest : GameTest
         }
         Assert.True(Playing("wrong"));
         Assert.Equal("unhappy", round.Find("drgon").GetComponent<Animator>().currentState);
+        // grabbed again on its way back, it still goes home to where it first started
+        Host.Run(0.1f);
+        Host.Drag(drag, one.position);
         Host.Run(0.3f);
         Assert.True(Vector3.Distance(start, drag.transform.position) < 0.01f);
         Assert.True(one.childCount <= 1 && two.childCount == 0);
+    }
+
+    [Fact]
+    public void QuitFromTheCelebrationIsNotFollowedByTheRoundsSceneChange()
+    {
+        Win(Round("beginner"));
+        Host.Run(1.5f);
+        Host.Click("Canvas/levelup(Clone)/LevelUp2/btn_quit");
+        Host.Run(6f);
+        Assert.Equal("Start", Host.ActiveScene);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -28,6 +29,12 @@ public class StartMenuTest : GameTest
         Assert.True(Shown("photopage"));
         Assert.Equal(0.5f, Find<Image>("Canvas/shapes/bar/main").fillAmount);
         Assert.Equal(0f, Find<Image>("Canvas/numbers/bar/main").fillAmount);
+        // back from level select, the icon ad is asked for once per 30 s, not once per visit
+        LoadScene("chooselevel");
+        OpenMenu();
+        int asked = Debug.log.Count(l => l.Contains("AdAdapter.showNativeIconAd"));
+        Host.Run(30f, 0.25f);
+        Assert.Equal(asked + 1, Debug.log.Count(l => l.Contains("AdAdapter.showNativeIconAd")));
     }
 
     [Theory]
