@@ -657,21 +657,21 @@ public class GameSettingCon : MonoBehaviour
         {
             AudioPlayer.Instance.PlayUIButtonSound();
             // Leaving the pad also moves the panel under GameManager but hides only the pad,
-            // leaving the rest of the panel as it was.
+            // leaving the rest of the panel as it was. An action a guarded button left pending is
+            // dropped, so it never runs at a later accept.
             transform.SetParent(GameManager.instance.gameObject.transform);
             transform.Find("number").gameObject.SetActive(false);
+            currentType = confirmType.none;
         });
     }
 
 
     /// <summary>
     /// Opens the panel with the birth-year pad in front and the general settings page behind it,
-    /// shown only once the year is accepted; any earlier entry and any action a guarded button
-    /// left pending are cleared.
+    /// shown only once the year is accepted; any earlier entry is cleared.
     /// </summary>
     public void normalSetting()
     {
-        currentType = confirmType.none;
         date.Remove(0, date.Length);
         transform.Find("number/txt_date").GetComponent<Text>().text = date.ToString();
         transform.Find("setting").gameObject.SetActive(false);

@@ -129,6 +129,15 @@ public class SettingsTest : GameTest
         Host.Click("Canvas/btn_setting");
         Enter(P, Year(30));
         Assert.Equal(2, Count(page));
+        // nor when the pad comes next from the rest page
+        Host.Click(P + "setting/btn_" + button.Split('/')[0]);
+        Host.Click(P + "setting/" + button);
+        Host.Click(P + "number/btn_quit");
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UIPrefab/RelaxPage"), GameObject.Find("Canvas").transform);
+        Host.Run(1f / 60);
+        Host.Click("Canvas/RelaxPage(Clone)/btn_setting");
+        Enter(P, Year(30));
+        Assert.Equal(2, Count(page));
     }
 
     [Theory, InlineData(15, false), InlineData(16, true), InlineData(100, true), InlineData(101, false), InlineData(null, false)]
