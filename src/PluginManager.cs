@@ -156,10 +156,10 @@ public class PluginManager : MonoBehaviour {
 		void OnIAPInfoGeted(string message) {
 			Debug.Log ("OnIAPInfoGeted.message: " + message);
 			var N = JSON.Parse (message).AsObject;
-			string product_id =  N["product_id"].ToString ();
+			string product_id =  (string)N["product_id"];
 
 			var P = JSON.Parse (message).AsObject;
-			string price =  P["product_price"].ToString ();
+			string price =  (string)P["product_price"];
 
 			if (OnIAPInfoGetedEvent != null) {
 				OnIAPInfoGetedEvent (product_id, price);
@@ -169,7 +169,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnPurchaseSuccess(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = N["product_id"].ToString ();
+			string pid = (string)N["product_id"];
 			Debug.Log ("OnPurchaseSuccess: " + pid);
 			Debug.Log("OnPurchaseSuccessEvent: " + OnPurchaseSuccessEvent);
 			if (OnPurchaseSuccessEvent != null) {
@@ -179,7 +179,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnPurchaseFailed(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = N["product_id"].ToString ();
+			string pid = (string)N["product_id"];
 			if (OnPurchaseFailedEvent != null) {
 				OnPurchaseFailedEvent (pid);
 			}
@@ -188,7 +188,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnPurchaseCancelled(string message) {
 				var N = JSON.Parse (message).AsObject;
-				string pid = N["product_id"].ToString ();
+				string pid = (string)N["product_id"];
 				if (OnPurchaseCancelledEvent != null) {
 					OnPurchaseCancelledEvent (pid);
 				}
@@ -197,7 +197,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnRestoreFailed(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = N["product_id"].ToString ();
+			string pid = (string)N["product_id"];
 			if (OnRestoreFailedEvent != null) {
 				OnRestoreFailedEvent (pid);
 			}
@@ -227,7 +227,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnRestoreSuccess(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = N["product_id"].ToString ();
+			string pid = (string)N["product_id"];
 
 			if (OnRestoreSuccessEvent != null) {
 				OnRestoreSuccessEvent (pid);
@@ -237,7 +237,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnRestoreCancelled(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = N["product_id"].ToString ();
+			string pid = (string)N["product_id"];
 			if (OnRestoreCancelledEvent != null) {
 				OnRestoreCancelledEvent (pid);
 			}

@@ -68,16 +68,21 @@ namespace SimpleJSON
         }
 
         /// <summary>
-        /// A string gives its value without quotes; anything else gives its JSON text.
+        /// The node's JSON text as it stands in the message, so a string keeps its quotes.
         /// </summary>
         public override string ToString()
         {
-            return element.ValueKind == JsonValueKind.String ? element.GetString() : element.GetRawText();
+            return element.GetRawText();
         }
 
+        /// <summary>
+        /// A string gives its value without quotes; anything else gives its JSON text.
+        /// </summary>
         public static implicit operator string(JSONNode d)
         {
-            return ReferenceEquals(d, null) ? null : d.ToString();
+            if (ReferenceEquals(d, null))
+                return null;
+            return d.element.ValueKind == JsonValueKind.String ? d.element.GetString() : d.element.GetRawText();
         }
     }
 }
