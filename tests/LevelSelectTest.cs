@@ -24,6 +24,7 @@ public class LevelSelectTest : GameTest
         PlayerPrefs.SetInt("numbers_beginner_completeNum", 29);
         ChooseLevel("2", true);
         Host.Run(0.1f);
+        Assert.Equal("numbers", Medal.sprite.name);
         Assert.True(On("1/allstar/3/main") && Open("1") && Open("2") && !Open("3"));
         Assert.False(On("2/allstar/1/main"));
         Assert.Equal(Color.black, Medal.color);

@@ -35,6 +35,7 @@ public class RoundTest : GameTest
     public void MatchingEverySlotWinsShowsLevelUpAndReturnsToLevels()
     {
         var round = Round("novlce");
+        Assert.Contains(round.Find("drag/main").GetComponent<Image>().sprite.name, new[] { "1", "2", "3" });
         Assert.Contains(new[] { "bgm_game1", "bgm_game2", "bgm_game3" }, Playing);
         Win(round);
         Assert.All(round.Find("choose").Cast<Transform>(), s => Assert.Equal("box(Clone)", s.Cast<Transform>().Single().name));
@@ -111,8 +112,11 @@ public class RoundTest : GameTest
         Host.Run(0.5f);
         Assert.All(balloons.Zip(heights), p => Assert.True(p.First.position.y > p.Second));
         // The tools scene's ball sits at the origin; touch a balloon clear of it.
-        Host.Touch(Camera.main.WorldToScreenPoint(balloons.First(b => ((Vector2)b.position).magnitude > 1.5f).position));
+        var touched = balloons.First(b => ((Vector2)b.position).magnitude > 1.5f);
+        Assert.Equal("balloon" + touched.name + "-1", touched.GetComponent<SpriteRenderer>().sprite.name);
+        Host.Touch(Camera.main.WorldToScreenPoint(touched.position));
         var popped = balloons.Single(b => !b.GetComponent<BoxCollider2D>().enabled);
+        Assert.Equal("balloon" + popped.name + "-2", popped.GetComponent<SpriteRenderer>().sprite.name);
         Host.Run(0.25f);
         Assert.InRange(popped.GetComponent<SpriteRenderer>().color.a, 0.01f, 0.99f);
         Host.Run(0.35f);
