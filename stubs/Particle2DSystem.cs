@@ -1,22 +1,11 @@
-// Stand-in for the 2D particle system component: it plays on awake or when told to.
+// Stand-in for the 2D particle system component: nothing is drawn, so playing shows nothing.
 using UnityEngine;
 
 public class Particle2DSystem : MonoBehaviour
 {
     public bool playOnAwake = true;
 
-    public bool isPlaying { get; private set; }
-
-    void Awake()
-    {
-        if (playOnAwake)
-        {
-            Play();
-        }
-    }
-
     public void Play()
     {
-        isPlaying = true;
     }
 }

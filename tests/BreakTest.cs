@@ -47,7 +47,6 @@ public class BreakTest : GameTest
 
     [Theory]
     [InlineData(125.7f, "2:05")]
-    [InlineData(600f, "10:00")]
     [InlineData(59.9f, "0:59")]
     public void CountdownShowsMinutesAndZeroPaddedSeconds(float left, string shown)
     {

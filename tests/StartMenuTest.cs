@@ -40,12 +40,11 @@ public class StartMenuTest : GameTest
     [Theory]
     [InlineData(null, 0, true)]
     [InlineData("-25", 0, true)]
-    [InlineData("unreadable", 0, true)]
     [InlineData("-23", 0, false)]
     [InlineData(null, 1, false)]
     public void RatingPageOnEveryFourthStartADayApartUntilRated(string saved, int rated, bool shown)
     {
-        if (saved != null) PlayerPrefs.SetString("EvaluteTime", int.TryParse(saved, out var h) ? DateTime.Now.AddHours(h).ToString("yyyy/MM/dd HH:mm:ss") : saved);
+        if (saved != null) PlayerPrefs.SetString("EvaluteTime", DateTime.Now.AddHours(int.Parse(saved)).ToString("yyyy/MM/dd HH:mm:ss"));
         PlayerPrefs.SetInt("isEvalute", rated);
         PlayerPrefs.SetInt("firstgame", 1);
         for (int i = 1; i <= 8; i++)

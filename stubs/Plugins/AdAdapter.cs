@@ -22,8 +22,6 @@ public class AdAdapter
     /// The object the native side would call back; no ad is loaded, so none is sent.
     /// </summary>
     public string gameObjectName { get; private set; }
-    public bool bannerShown { get; private set; }
-    public bool nativeAdShown { get; private set; }
     public bool nativeIconAdShown { get; private set; }
 
     public void setGameObjectName(string name)
@@ -34,13 +32,11 @@ public class AdAdapter
     public void showBanner(POSITION position, string eventType)
     {
         Debug.Log("AdAdapter.showBanner " + position + " " + eventType);
-        bannerShown = true;
     }
 
     public void hideBanner()
     {
         Debug.Log("AdAdapter.hideBanner");
-        bannerShown = false;
     }
 
     public void showNativeIconAd(string eventType, int x, int y, int width, int height)
@@ -58,25 +54,21 @@ public class AdAdapter
     public void showNativeAd(string eventType)
     {
         Debug.Log("AdAdapter.showNativeAd " + eventType);
-        nativeAdShown = true;
     }
 
     public void showNativeAd2(string eventType, int x, int y, int width, int height)
     {
         Debug.Log("AdAdapter.showNativeAd2 " + eventType + " " + x + "," + y + " " + width + "x" + height);
-        nativeAdShown = true;
     }
 
     public void showNativeAd3(string eventType)
     {
         Debug.Log("AdAdapter.showNativeAd3 " + eventType);
-        nativeAdShown = true;
     }
 
     public void hideNativeAd()
     {
         Debug.Log("AdAdapter.hideNativeAd");
-        nativeAdShown = false;
     }
 
     public void setNativeAdSize(int width, int height)

@@ -1,4 +1,4 @@
-// Stand-in for the native toast plugin bridge: a toast is logged and kept.
+// Stand-in for the native toast plugin bridge: a toast is logged.
 using UnityEngine;
 
 public class InternalAdapter
@@ -14,11 +14,8 @@ public class InternalAdapter
         return instance;
     }
 
-    public string lastToast { get; private set; }
-
     public void makeToast(string msg)
     {
         Debug.Log("Toast: " + msg);
-        lastToast = msg;
     }
 }

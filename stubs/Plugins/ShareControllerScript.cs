@@ -13,15 +13,12 @@ public class ShareControllerScript
     }
 
     /// <summary>
-    /// There is no share sheet: the message and the picture's size are logged, and the message kept.
+    /// There is no share sheet: the message and the picture's size are logged.
     /// </summary>
     public void ShareImage(string message, byte[] bytes, int length)
     {
-        lastShared = message;
         Debug.Log("ShareControllerScript.ShareImage " + message + " (" + length + " bytes)");
     }
-
-    public string lastShared { get; private set; }
 
     /// <summary>
     /// Writes the first length bytes to persistentDataPath/filename.png.

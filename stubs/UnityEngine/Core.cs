@@ -47,7 +47,6 @@ namespace UnityEngine
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
-        public static Object Instantiate(Object original) => World.Clone(original, null);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate<Object>(original, position, rotation);
     }
 
@@ -230,7 +229,6 @@ namespace UnityEngine
 
         public Transform root => parentField == null ? this : parentField.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public void SetAsLastSibling()
         {
             var list = parentField?.children;
@@ -263,7 +261,6 @@ namespace UnityEngine
             get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
             set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -572,7 +569,6 @@ namespace UnityEngine
                 foreach (var go in roots.Where(g => !g.persistent).ToList()) DestroyNow(go);
                 SceneManagement.SceneManager.SetActive(name);
                 sceneBuilder?.Invoke(name);
-                SceneManagement.SceneManager.RaiseLoaded();
             }
         }
 

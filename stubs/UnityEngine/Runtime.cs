@@ -178,8 +178,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
@@ -224,7 +222,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         void Awake() { if (playOnAwake) isPlaying = true; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     /// <summary>Records the state it was asked to cross-fade to.</summary>
@@ -238,7 +235,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET; the setting http_proxy points it at a proxy.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly Task task;
         public string url { get; }
@@ -246,7 +243,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public bool isDone => task.IsCompleted;
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
 
         public WWW(string url)
         {
@@ -270,6 +266,5 @@ namespace UnityEngine
             }
             catch (Exception e) { error = e.GetBaseException().Message; }
         }
-        public void Dispose() { }
     }
 }

@@ -196,18 +196,15 @@ namespace UnityEngine.SceneManagement
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
     }
-    public enum LoadSceneMode { Single, Additive }
 
     /// <summary>A load takes effect at the end of the frame.</summary>
     public static class SceneManager
     {
         static readonly string[] buildOrder = { "startAnimation", "Start", "chooselevel", "maingame" };
         static Scene active = new Scene { name = "startAnimation", buildIndex = 0 };
-        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() => active;
         public static void LoadScene(string sceneName) => World.pendingScene = sceneName;
         internal static void SetActive(string name) => active = new Scene { name = name, buildIndex = Array.IndexOf(buildOrder, name) };
-        internal static void RaiseLoaded() => sceneLoaded?.Invoke(active, LoadSceneMode.Single);
     }
 }
 
