@@ -7,7 +7,8 @@ using System;
 public class GameManager : MonoBehaviour {
 
     /// <summary>
-    /// The last Awake wins. A second instance in a later scene would replace this reference.
+    /// The last Awake wins. A second instance, from the first scene loaded again, replaces this
+    /// reference and the older one is destroyed, so only one runs the timers.
     /// </summary>
     public static GameManager instance;
     private string currentTransport=string.Empty;
@@ -25,6 +26,10 @@ public class GameManager : MonoBehaviour {
     
 	void Awake () 
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(instance.gameObject);
+        }
         instance = this;
         DontDestroyOnLoad(this);
    

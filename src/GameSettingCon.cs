@@ -611,11 +611,10 @@ public class GameSettingCon : MonoBehaviour
         });
         transform.Find("number/btn_check").GetComponent<Button>().onClick.AddListener(() => {
             AudioPlayer.Instance.PlayUIButtonSound();
-            // The typed digits are parsed as a year; with no digits typed the string is empty and
-            // int.Parse throws, so the check button does nothing useful until at least one digit
-            // is entered. A partial entry such as "19" parses as year 19 and falls outside the
-            // accepted range.
-            int b = int.Parse(date.ToString());
+            // The typed digits are parsed as a year; with no digits typed the year is 0. Either
+            // that or a partial entry such as "19" falls outside the accepted range.
+            int b;
+            int.TryParse(date.ToString(), out b);
             int c = int.Parse(System.DateTime.Now.Year.ToString());
             // Accepts a birth year giving an age of 16 to 100 by calendar year only. For example
             // in 2024 the accepted years run from 1924 to 2008; month and day are not considered,

@@ -154,6 +154,10 @@ public class ScreenShotCon  {
         tex.ReadPixels(rect, 0, 0, false);
         tex.Apply();
 
+        //重置相关参数，以使用camera继续在屏幕上显示  
+        cam.targetTexture = null;
+        RenderTexture.active = null;
+        Object.Destroy(rt);
 		return tex;
     }
 

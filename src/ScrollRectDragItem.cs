@@ -75,6 +75,8 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	private bool m_isToolLocked;
 
+	private bool m_isDragLocked;
+
 	private bool m_toolFinished;
 
 	protected bool m_isDragTool;
@@ -138,6 +140,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	public void SetLocked()
 	{
+		m_isDragLocked = true;
 		if ((bool)m_drag)
 		{
 			m_drag.enabled = false;
@@ -146,6 +149,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	public void SetUnlocked()
 	{
+		m_isDragLocked = false;
 		if ((bool)m_drag)
 		{
 			m_drag.enabled = true;
@@ -374,7 +378,8 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	public virtual void PlayJumpAnim()
 	{
 		// Drag and this component stay off for the four 0.1 s steps, so a second tap or a drag
-		// cannot stack on the bounce. The rise is jumpHeight, then half of it.
+		// cannot stack on the bounce; drag comes back only if the tool was not locked meanwhile.
+		// The rise is jumpHeight, then half of it.
 		m_drag.enabled = false;
 		base.enabled = false;
 		Sequence seq = DOTween.Sequence().Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y + jumpHeight, 0.1f)).Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y, 0.1f))
@@ -382,15 +387,15 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 			.Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y, 0.1f));
 		seq.OnComplete(delegate
 		{
-			m_drag.enabled = true;
+			m_drag.enabled = !m_isDragLocked;
 			base.enabled = true;
 		});
 		seq.Play();
 		if ((bool)tool_bottom_img)
 		{
-			DOTween.Sequence().Append(tool_bottom_img.rectTransform.DOLocalMoveY(tool_bottom_img.rectTransform.anchoredPosition.y - jumpHeight, 0.1f)).Append(tool_bottom_img.rectTransform.DOLocalMoveY(tool_bottom_img.rectTransform.anchoredPosition.y, 0.1f))
-				.Append(tool_bottom_img.rectTransform.DOLocalMoveY(tool_bottom_img.rectTransform.anchoredPosition.y - jumpHeight / 2f, 0.1f))
-				.Append(tool_bottom_img.rectTransform.DOLocalMoveY(tool_bottom_img.rectTransform.anchoredPosition.y, 0.1f))
+			DOTween.Sequence().Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y - jumpHeight, 0.1f)).Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y, 0.1f))
+				.Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y - jumpHeight / 2f, 0.1f))
+				.Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y, 0.1f))
 				.Play();
 		}
 	}

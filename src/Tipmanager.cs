@@ -14,7 +14,7 @@ public class Tipmanager : MonoBehaviour {
         {
             if (_instance == null)
             {
-                _instance = new Tipmanager();
+                _instance = new GameObject("Tipmanager").AddComponent<Tipmanager>();
             }
             return _instance;
         }
@@ -177,8 +177,6 @@ public class Tipmanager : MonoBehaviour {
                 tipprefab.transform.SetParent(trans);
             }        
             tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
-            // Scale is set only on a new instance, so a reused marker keeps whatever scale it
-            // already has.
             tipprefab.transform.localScale = new Vector3(78,78,78);
             tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
@@ -193,6 +191,7 @@ public class Tipmanager : MonoBehaviour {
                 tipprefab.transform.SetParent(trans);
             }     
             tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tipprefab.transform.localScale = new Vector3(78,78,78);
             tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
                 Destroy(tipprefab);

@@ -66,6 +66,8 @@ public class UIManager : MonoBehaviour
 
     public void UnlockScreen()
     {
+        // A lock still waiting out its short delay is dropped, so it cannot land after this unlock.
+        StopAllCoroutines();
         StartCoroutine(this.UnlockScreenCoroutine(0.0f));
     }
 
@@ -110,7 +112,7 @@ public class UIManager : MonoBehaviour
         // immediately.
         ScheduleManager.Schedule(delegate ()
         {
-            SceneManager.LoadScene("");
+            SceneManager.LoadScene("Start");
         }, delay);
     }
 

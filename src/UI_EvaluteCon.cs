@@ -34,7 +34,7 @@ public class UI_EvaluteCon : MonoBehaviour {
 		OpenWebPage.instance.OpenEvaluationAppstore ();
 		GameManager.instance.SetisShowEvalute ();
 		parentalGate.onParentAgree -= OnParentAgree;
-		parentalGate.onParentAgree -= OnParentNotAgree;
+		parentalGate.onParentNotAgree -= OnParentNotAgree;
 		Destroy (parentalGate.gameObject);
 		Destroy (gameObject);
 	}
@@ -43,7 +43,7 @@ public class UI_EvaluteCon : MonoBehaviour {
 	/// </summary>
 	void OnParentNotAgree(){
 		parentalGate.onParentAgree -= OnParentAgree;
-		parentalGate.onParentAgree -= OnParentNotAgree;
+		parentalGate.onParentNotAgree -= OnParentNotAgree;
 		Destroy (parentalGate.gameObject);
 	}
 	void OnDestroy(){

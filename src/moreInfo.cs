@@ -61,7 +61,7 @@ public class moreInfo : MonoBehaviour
             {
                 Debug.Log(www.error);
             }
-            else if (jsonStr[0] == '{' || jsonStr[0] == '[')
+            else if (jsonStr.Length > 0 && (jsonStr[0] == '{' || jsonStr[0] == '['))
             {
                 JsonData jd = JsonMapper.ToObject(jsonStr.Trim());
                 totalTexNum = jd.Count;

@@ -236,16 +236,6 @@ namespace DG.Tweening
             }, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
-        {
-            return To(target, () => target.localPosition.y, y =>
-            {
-                Vector3 v = target.localPosition;
-                v.y = y;
-                target.localPosition = v;
-            }, endValue, duration);
-        }
-
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, duration, () =>

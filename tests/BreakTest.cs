@@ -45,6 +45,16 @@ public class BreakTest : GameTest
         Assert.Null(Page);
     }
 
+    [Fact]
+    public void AfterTheFirstSceneLoadsAgainTheModeSwitchStopsEveryBreak()
+    {
+        Play();
+        Play();
+        Click(KeepEyeTab(), "Model");
+        Host.Run(3700, 1);
+        Assert.Null(Page);
+    }
+
     [Theory]
     [InlineData(125.7f, "2:05")]
     [InlineData(59.9f, "0:59")]

@@ -44,7 +44,7 @@ public abstract class GameTest : IDisposable
     protected static GameObject StartGame()
     {
         Host.Load(Layout("startAnimation"));
-        var setting = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/GameSetting/GameSetting"), GameObject.Find("GameManager").transform);
+        var setting = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/GameSetting/GameSetting"), GameManager.instance.transform);
         setting.name = "GameSetting";
         return setting;
     }

@@ -34,6 +34,8 @@ public class ToolsTest : GameTest
         // LeftBottom sits at the screen's middle column below its bottom, RightTop beyond its right edge.
         ScreenShotCon.instance.ShotTexSaveToPhoto(cam, "photo");
         Assert.Equal((960, 810), Png("photo"));
+        ScreenShotCon.instance.GetCaptureTex(cam);
+        Assert.True(cam.targetTexture == null && RenderTexture.active == null);
     }
 
     [Fact]

@@ -23,6 +23,15 @@ public class UIHelpersTest : GameTest
         Assert.False(input.enabled);
         Host.Run(0.5f);
         Assert.True(input.enabled);
+        ui.LockScreen();
+        ui.UnlockScreen();
+        Host.Run(0.1f, 0.005f);
+        Assert.True(input.enabled);
+        ui.BackGameSelectScene(0.5f);
+        Host.Run(0.6f);
+        Assert.Equal("Start", Host.ActiveScene);
+        LoadScene("chooselevel");
+        ui = UIManager.instance;
         var canvas = GameObject.Find("Canvas").transform;
         var gate = (RectTransform)ui.ShowParentalGate(canvas).transform;
         Assert.Same(canvas, gate.parent);

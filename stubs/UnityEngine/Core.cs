@@ -184,6 +184,7 @@ namespace UnityEngine
             co.methodName = methodName;
             return co;
         }
+        public void StopAllCoroutines() { foreach (var co in World.coroutines.Where(c => c.owner == this)) co.done = true; }
 
         public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, interval = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.invokes.Add(new World.Invocation { owner = this, method = methodName, at = Time.time + time, interval = repeatRate });
