@@ -27,11 +27,6 @@ public class UIHelpersTest : GameTest
         ui.UnlockScreen();
         Host.Run(0.1f, 0.005f);
         Assert.True(input.enabled);
-        ui.BackGameSelectScene(0.5f);
-        Host.Run(0.6f);
-        Assert.Equal("Start", Host.ActiveScene);
-        LoadScene("chooselevel");
-        ui = UIManager.instance;
         var canvas = GameObject.Find("Canvas").transform;
         var gate = (RectTransform)ui.ShowParentalGate(canvas).transform;
         Assert.Same(canvas, gate.parent);
@@ -42,6 +37,9 @@ public class UIHelpersTest : GameTest
         Assert.True(spark.GetComponent<ParticleSystem>().isPlaying && spark.localPosition == new Vector3(1, 2, 0));
         Assert.Equal(10 * 1920f / 1080, ui.GetScreenSize().x, 3);
         Assert.Equal(10f, ui.GetScreenSize().y, 3);
+        ui.BackGameSelectScene(0.5f);
+        Host.Run(0.6f);
+        Assert.Equal("Start", Host.ActiveScene);
     }
 
     [Fact]
