@@ -109,8 +109,8 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	/// </summary>
 	protected virtual void Start()
 	{
-		m_toolName = base.gameObject.name;
-		if ((bool)tool_default_Image)
+		m_toolName = gameObject.name;
+		if (tool_default_Image)
 		{
 			m_cacheDefaultPos = tool_default_Image.rectTransform.anchoredPosition;
 			m_cacheToolScale = tool_default_Image.transform.localScale;
@@ -119,7 +119,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 		}
 		m_pageView = GetComponentInParent<ScrollRect>();
 		m_drag = GetComponent<UGUIDrag>();
-		if ((bool)m_drag)
+		if (m_drag)
 		{
 			m_drag.DragValidCheckEvent += DragValidCheckV;
 			m_drag.OnBeginDragAction += OnDragToolBegin;
@@ -141,7 +141,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	public void SetLocked()
 	{
 		m_isDragLocked = true;
-		if ((bool)m_drag)
+		if (m_drag)
 		{
 			m_drag.enabled = false;
 		}
@@ -150,7 +150,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	public void SetUnlocked()
 	{
 		m_isDragLocked = false;
-		if ((bool)m_drag)
+		if (m_drag)
 		{
 			m_drag.enabled = true;
 		}
@@ -158,10 +158,10 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	protected bool DragValidCheckH(PointerEventData eventData)
 	{
-		// Swipe angle in degrees with y flipped, measured from the press point; 57.29578 converts
-		// radians to degrees. A straight upward swipe gives 90.
-		float num = (0f - Mathf.Atan2(eventData.pressPosition.y - eventData.position.y, eventData.pressPosition.x - eventData.position.x)) * 57.29578f;
-		if (eventData.delta.y > 0f && num > 30f && num < 150f)
+		// Swipe angle in degrees with y flipped, measured from the press point. A straight upward
+		// swipe gives 90.
+		float angle = -Mathf.Atan2(eventData.pressPosition.y - eventData.position.y, eventData.pressPosition.x - eventData.position.x) * Mathf.Rad2Deg;
+		if (eventData.delta.y > 0f && angle > 30f && angle < 150f)
 		{
 			return true;
 		}
@@ -175,17 +175,17 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	/// </summary>
 	protected bool DragValidCheckV(PointerEventData eventData)
 	{
-		float num = (0f - Mathf.Atan2(eventData.pressPosition.y - eventData.position.y, eventData.pressPosition.x - eventData.position.x)) * 57.29578f;
+		float angle = -Mathf.Atan2(eventData.pressPosition.y - eventData.position.y, eventData.pressPosition.x - eventData.position.x) * Mathf.Rad2Deg;
 		// m_pageView comes from GetComponentInParent in Start, so this needs a ScrollRect above
 		// the tool.
 		if (m_pageView.horizontal)
 		{
-			if (eventData.delta.y > 0f && num > 30f && num < 150f)
+			if (eventData.delta.y > 0f && angle > 30f && angle < 150f)
 			{
 				return true;
 			}
 		}
-		else if (m_pageView.vertical && eventData.delta.x > 0f && (num > 120f || num < -120f))
+		else if (m_pageView.vertical && eventData.delta.x > 0f && (angle > 120f || angle < -120f))
 		{
 			return true;
 		}
@@ -208,13 +208,13 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	{
 		// The used sprite has its own native size and is shifted by offset_of_use;
 		// OnDragToolTweenOver subtracts the same offset, so both must stay paired.
-		if ((bool)tool_used_sprite)
+		if (tool_used_sprite)
 		{
 			tool_default_Image.sprite = tool_used_sprite;
 			tool_default_Image.SetNativeSize();
 			tool_default_Image.transform.localPosition += offset_of_use;
 		}
-		if ((bool)tool_bottom_img)
+		if (tool_bottom_img)
 		{
 			tool_bottom_img.DOFade(0f, 0.5f);
 		}
@@ -229,7 +229,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	protected virtual void DragZoneRestrict()
 	{
-		if (restrict && (bool)m_drag)
+		if (restrict && m_drag)
 		{
 			Vector3 dragTargetWorldPos = m_drag.dragTargetWorldPos;
 			// Clamps the drag target to dragZone in world units, one axis at a time; for example
@@ -262,9 +262,9 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 			// restored. Between the two edges it keeps whichever side it last had.
 			if (Input.mousePosition.x < edgeDistance)
 			{
-				tool_default_Image.transform.localScale = new Vector3(0f - m_cacheToolScale.x, m_cacheToolScale.y, m_cacheToolScale.z);
+				tool_default_Image.transform.localScale = new Vector3(-m_cacheToolScale.x, m_cacheToolScale.y, m_cacheToolScale.z);
 			}
-			else if (Input.mousePosition.x > (float)Screen.width - edgeDistance)
+			else if (Input.mousePosition.x > Screen.width - edgeDistance)
 			{
 				tool_default_Image.transform.localScale = m_cacheToolScale;
 			}
@@ -280,13 +280,13 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	protected virtual void OnDragToolTweenOver(UGUIDrag drag)
 	{
-		if ((bool)tool_used_sprite)
+		if (tool_used_sprite)
 		{
 			tool_default_Image.sprite = m_tool_default_sprite;
 			tool_default_Image.SetNativeSize();
 			tool_default_Image.transform.localPosition -= offset_of_use;
 		}
-		if ((bool)tool_bottom_img)
+		if (tool_bottom_img)
 		{
 			tool_bottom_img.DOFade(1f, 0.5f);
 		}
@@ -305,13 +305,13 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 			// pixels in the last frame and under 12 pixels from the press point.
 			if (!eventData.dragging || (eventData.delta.magnitude < 1.1f && Vector2.Distance(eventData.pressPosition, eventData.position) < 12f))
 			{
-				if ((bool)m_drag && m_drag.enabled)
+				if (m_drag && m_drag.enabled)
 				{
 					PlayJumpAnim();
 				}
 				OnClickTool();
 			}
-			if ((bool)m_pageView)
+			if (m_pageView)
 			{
 				// Always ends the tray drag, so a tap cannot leave the ScrollRect stuck mid-drag.
 				m_pageView.OnEndDrag(eventData);
@@ -330,7 +330,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 		m_isDragTool = false;
 		if (!m_drag)
 		{
-			if ((bool)m_pageView)
+			if (m_pageView)
 			{
 				m_pageView.OnDrag(eventData);
 			}
@@ -339,7 +339,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 		{
 			// The tray scrolls only while the tool itself is not being dragged; otherwise the icon
 			// and the list would move together.
-			if (!m_drag.isDragging && (bool)m_pageView)
+			if (!m_drag.isDragging && m_pageView)
 			{
 				m_pageView.OnDrag(eventData);
 			}
@@ -354,7 +354,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 			// The guard forwards begin-drag to the tray once per press; SetDragEnable(false)
 			// clears it.
 			m_isDown = true;
-			if ((bool)m_pageView)
+			if (m_pageView)
 			{
 				m_pageView.OnBeginDrag(eventData);
 			}
@@ -363,7 +363,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 
 	public virtual void OnEndDrag(PointerEventData eventData)
 	{
-		if ((bool)m_pageView && !m_isDragTool)
+		if (m_pageView && !m_isDragTool)
 		{
 			m_pageView.OnEndDrag(eventData);
 		}
@@ -381,17 +381,17 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 		// cannot stack on the bounce; drag comes back only if the tool was not locked meanwhile.
 		// The rise is jumpHeight, then half of it.
 		m_drag.enabled = false;
-		base.enabled = false;
+		enabled = false;
 		Sequence seq = DOTween.Sequence().Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y + jumpHeight, 0.1f)).Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y, 0.1f))
 			.Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y + jumpHeight / 2f, 0.1f))
 			.Append(tool_default_Image.rectTransform.DOAnchorPosY(m_cacheDefaultPos.y, 0.1f));
 		seq.OnComplete(delegate
 		{
 			m_drag.enabled = !m_isDragLocked;
-			base.enabled = true;
+			enabled = true;
 		});
 		seq.Play();
-		if ((bool)tool_bottom_img)
+		if (tool_bottom_img)
 		{
 			DOTween.Sequence().Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y - jumpHeight, 0.1f)).Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y, 0.1f))
 				.Append(tool_bottom_img.rectTransform.DOAnchorPosY(tool_bottom_img.rectTransform.anchoredPosition.y - jumpHeight / 2f, 0.1f))
@@ -407,9 +407,9 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 		tool_default_Image.rectTransform.DOLocalRotate(new Vector3(0f, 0f, rotateAngle), 0.25f).OnComplete(delegate
 		{
 			// The swing loops forever; ResetAnim's DOKill is what stops it.
-			tool_default_Image.rectTransform.DOLocalRotate(new Vector3(0f, 0f, 0f - rotateAngle), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
+			tool_default_Image.rectTransform.DOLocalRotate(new Vector3(0f, 0f, -rotateAngle), 0.5f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 		});
-		if ((bool)tool_bottom_img)
+		if (tool_bottom_img)
 		{
 			tool_bottom_img.DOKill();
 			tool_bottom_img.DOFade(0f, 0.5f);
@@ -422,7 +422,7 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 		tool_default_Image.rectTransform.DOAnchorPos(m_cacheDefaultPos, 0.5f);
 		tool_default_Image.rectTransform.DOLocalRotate(m_cacheDefaultRotate, 0.25f);
 		tool_default_Image.rectTransform.DOScale(m_cacheToolScale, 0.5f);
-		if ((bool)tool_bottom_img)
+		if (tool_bottom_img)
 		{
 			tool_bottom_img.DOKill();
 			tool_bottom_img.DOFade(1f, 0.5f);
@@ -443,13 +443,13 @@ public class ScrollRectDragItem : MonoBehaviour, IPointerClickHandler, IEventSys
 	{
 		if (!value)
 		{
-			if ((bool)m_drag)
+			if (m_drag)
 			{
 				m_drag.canDrag = false;
 			}
 			m_isDown = false;
 		}
-		else if ((bool)m_drag)
+		else if (m_drag)
 		{
 			m_drag.canDrag = true;
 		}

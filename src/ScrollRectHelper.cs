@@ -27,8 +27,7 @@ public class ScrollRectHelper : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject gameObject = new GameObject("[SrollRectHelper]");
-				_instance = gameObject.AddComponent<ScrollRectHelper>();
+				_instance = new GameObject("[SrollRectHelper]").AddComponent<ScrollRectHelper>();
 			}
 			return _instance;
 		}
@@ -37,27 +36,27 @@ public class ScrollRectHelper : MonoBehaviour
 	public void ScrollToView(RectTransform rect, RectTransform content)
 	{
 		scrollRect = rect;
-		Vector2 vector = Vector2.zero;
+		Vector2 anchor = Vector2.zero;
 		// The content is re-anchored to the start edge and placed at its far end, so Update can
 		// slide it back to zero.
 		if (scrollRect.GetComponent<ScrollRect>().horizontal)
 		{
-			vector.x = 0f;
-			vector.y = 0.5f;
-			content.pivot = vector;
-			content.anchorMin = vector;
-			content.anchorMax = vector;
+			anchor.x = 0f;
+			anchor.y = 0.5f;
+			content.pivot = anchor;
+			content.anchorMin = anchor;
+			content.anchorMax = anchor;
 			tempPos = content.anchoredPosition;
 			// For example, a 400 wide view and 1000 wide content start at -600.
 			tempPos.x = rect.rect.width - content.rect.width;
 		}
 		else if (scrollRect.GetComponent<ScrollRect>().vertical)
 		{
-			vector.x = 0.5f;
-			vector.y = 1f;
-			content.pivot = vector;
-			content.anchorMin = vector;
-			content.anchorMax = vector;
+			anchor.x = 0.5f;
+			anchor.y = 1f;
+			content.pivot = anchor;
+			content.anchorMin = anchor;
+			content.anchorMax = anchor;
 			tempPos = content.anchoredPosition;
 			tempPos.y = content.rect.height - rect.rect.height;
 		}
@@ -79,11 +78,11 @@ public class ScrollRectHelper : MonoBehaviour
 		{
 			// Page n sits n cells plus spacing away; a 100 cell with 10 spacing puts page 2 at
 			// -220.
-			anchoredPosition = new Vector2((0f - (cellSize.x + spacing.x)) * (float)page, anchoredPosition.y);
+			anchoredPosition = new Vector2(-(cellSize.x + spacing.x) * page, anchoredPosition.y);
 		}
 		else if (scrollRect.GetComponent<ScrollRect>().vertical)
 		{
-			anchoredPosition = new Vector2(anchoredPosition.x, (cellSize.y + spacing.y) * (float)page);
+			anchoredPosition = new Vector2(anchoredPosition.x, (cellSize.y + spacing.y) * page);
 		}
 		scrollRect.content.DOAnchorPos(anchoredPosition, 0.5f);
 	}
