@@ -210,8 +210,8 @@ public class GameSettingCon : MonoBehaviour
         transform.Find("setting/setting/btn_chooselanguage").GetComponent<Button>().onClick.AddListener(() =>
         {
             AudioPlayer.Instance.PlayUIButtonSound();
-            bool b = transform.Find("setting/setting/chooseLanguage").gameObject.activeSelf;
-            transform.Find("setting/setting/chooseLanguage").gameObject.SetActive(!b);
+            bool isShown = transform.Find("setting/setting/chooseLanguage").gameObject.activeSelf;
+            transform.Find("setting/setting/chooseLanguage").gameObject.SetActive(!isShown);
         });
         transform.Find("setting/setting/btn_restore").GetComponent<Button>().onClick.AddListener(() => 
         {
@@ -613,13 +613,13 @@ public class GameSettingCon : MonoBehaviour
             AudioPlayer.Instance.PlayUIButtonSound();
             // The typed digits are parsed as a year; with no digits typed the year is 0. Either
             // that or a partial entry such as "19" falls outside the accepted range.
-            int b;
-            int.TryParse(date.ToString(), out b);
-            int c = int.Parse(System.DateTime.Now.Year.ToString());
+            int year;
+            int.TryParse(date.ToString(), out year);
+            int currentYear = System.DateTime.Now.Year;
             // Accepts a birth year giving an age of 16 to 100 by calendar year only. For example
             // in 2024 the accepted years run from 1924 to 2008; month and day are not considered,
             // so someone turning 16 later this year already passes.
-            if (c - b >= 16 && c - b <= 100)
+            if (currentYear - year >= 16 && currentYear - year <= 100)
             {
                 transform.Find("number").gameObject.SetActive(false);
                 date.Remove(0,date.Length);

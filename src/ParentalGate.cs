@@ -139,7 +139,7 @@ public class ParentalGate : MonoBehaviour
                 year = 0;
             }
             // With year 2010 and current year 2030 the age is 20, which passes.
-            int currentYear = int.Parse(System.DateTime.Now.Year.ToString());
+            int currentYear = System.DateTime.Now.Year;
 
             // Both ends are inclusive, so ages 16 and 100 pass.
             if (currentYear - year >= 16 && currentYear - year <= 100)
@@ -195,8 +195,6 @@ public class ParentalGate : MonoBehaviour
     /// </summary>
     public void RefreshText()
     {
-		// ff is looked up but not used.
-		var ff = GameObject.Find("Game");
 		// Clears any earlier entry so reopening the gate starts empty.
 		date.Remove(0, date.Length);
         transform.Find("number/txt_date").GetComponent<Text>().text = date.ToString();
