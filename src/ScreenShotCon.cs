@@ -138,19 +138,19 @@ public class ScreenShotCon  {
         GameObject leftBottom = GameObject.Find("LeftBottom");
         GameObject rightTop = GameObject.Find("RightTop");
 
-        Vector3 part = Camera.main.WorldToScreenPoint(leftBottom.transform.position);
-        part.x = part.x < 0 ? 0 : part.x;
-        part.y = part.y < 0 ? 0 : part.y;
+        Vector3 leftBottomPoint = Camera.main.WorldToScreenPoint(leftBottom.transform.position);
+        leftBottomPoint.x = leftBottomPoint.x < 0 ? 0 : leftBottomPoint.x;
+        leftBottomPoint.y = leftBottomPoint.y < 0 ? 0 : leftBottomPoint.y;
 
-        Vector3 tpert = Camera.main.WorldToScreenPoint(rightTop.transform.position);
+        Vector3 rightTopPoint = Camera.main.WorldToScreenPoint(rightTop.transform.position);
 
-        float width = tpert.x > Screen.width ? Screen.width - part.x : tpert.x - part.x;
-        float height = tpert.y > Screen.height ? Screen.height - part.y : tpert.y - part.y;
+        float width = rightTopPoint.x > Screen.width ? Screen.width - leftBottomPoint.x : rightTopPoint.x - leftBottomPoint.x;
+        float height = rightTopPoint.y > Screen.height ? Screen.height - leftBottomPoint.y : rightTopPoint.y - leftBottomPoint.y;
 
-        Debug.Log("Ori: " + part.x + ", " + part.y + "width: " + width + " height: " + height);
+        Debug.Log("Ori: " + leftBottomPoint.x + ", " + leftBottomPoint.y + "width: " + width + " height: " + height);
         Debug.Log("Screen size: width " + Screen.width + " hegiht " + Screen.height);
         Texture2D tex = new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false);
-        Rect rect = new Rect(part.x, part.y, width, height);
+        Rect rect = new Rect(leftBottomPoint.x, leftBottomPoint.y, width, height);
         tex.ReadPixels(rect, 0, 0, false);
         tex.Apply();
 
@@ -171,19 +171,19 @@ public class ScreenShotCon  {
 		GameObject leftBottom = GameObject.Find("LeftBottom");
 		GameObject rightTop = GameObject.Find("RightTop");
 
-		Vector3 part = Camera.main.WorldToScreenPoint(leftBottom.transform.position);
-		part.x = part.x < 0 ? 0 : part.x;
-		part.y = part.y < 0 ? 0 : part.y;
+		Vector3 leftBottomPoint = Camera.main.WorldToScreenPoint(leftBottom.transform.position);
+		leftBottomPoint.x = leftBottomPoint.x < 0 ? 0 : leftBottomPoint.x;
+		leftBottomPoint.y = leftBottomPoint.y < 0 ? 0 : leftBottomPoint.y;
 
-		Vector3 tpert = Camera.main.WorldToScreenPoint(rightTop.transform.position);
+		Vector3 rightTopPoint = Camera.main.WorldToScreenPoint(rightTop.transform.position);
 
-		float width = tpert.x > Screen.width ? Screen.width - part.x : tpert.x - part.x;
-		float height = tpert.y > Screen.height ? Screen.height - part.y : tpert.y - part.y;
+		float width = rightTopPoint.x > Screen.width ? Screen.width - leftBottomPoint.x : rightTopPoint.x - leftBottomPoint.x;
+		float height = rightTopPoint.y > Screen.height ? Screen.height - leftBottomPoint.y : rightTopPoint.y - leftBottomPoint.y;
 
-		Debug.Log("Ori: " + part.x + ", " + part.y + "width: " + width + " height: " + height);
+		Debug.Log("Ori: " + leftBottomPoint.x + ", " + leftBottomPoint.y + "width: " + width + " height: " + height);
 		Debug.Log("Screen size: width " + Screen.width + " hegiht " + Screen.height);
 		Texture2D tex = new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false);
-		Rect rect = new Rect(part.x, part.y, width, height);
+		Rect rect = new Rect(leftBottomPoint.x, leftBottomPoint.y, width, height);
 		tex.ReadPixels(rect, 0, 0, false);
 		tex.Apply();
 
