@@ -145,38 +145,38 @@ public class LevelUp2 : MonoBehaviour {
         TexPath = "LevelUp2/ballon/";
         // The variant pick below uses Range(1, 9), which gives 1 to 8 and matches the eight names
         // handled in Update.
-        int level = Random.Range(35, 40);
-        for (int i = 0; i < level; i++)
+        int balloonCount = Random.Range(35, 40);
+        for (int i = 0; i < balloonCount; i++)
         {
-            Transform temp_ui = Instantiate(bubblePrefab.gameObject).transform;
-            string count = Random.Range(1, 9).ToString();
-            string path = string.Format("LevelUp2/ballon/balloon{0}-1", count);
-            temp_ui.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(path);
-            temp_ui.name = count;
-            temp_ui.gameObject.SetActive(true);
+            Transform balloon = Instantiate(bubblePrefab.gameObject).transform;
+            string variant = Random.Range(1, 9).ToString();
+            string path = string.Format("LevelUp2/ballon/balloon{0}-1", variant);
+            balloon.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(path);
+            balloon.name = variant;
+            balloon.gameObject.SetActive(true);
             // Balloons share the prefab's parent, so destroying that parent later removes any
             // still alive.
-            temp_ui.parent = bubblePrefab.parent;
+            balloon.parent = bubblePrefab.parent;
             // Spawn x is within 4 units either side of this object, at the prefab's height.
-            temp_ui.position = new Vector3(Random.Range(-4.0f, 4.0f) + transform.position.x,
+            balloon.position = new Vector3(Random.Range(-4.0f, 4.0f) + transform.position.x,
                 bubblePrefab.position.y, 0.0f);
 
             float MinX = -0.2f;
-            float MaX = 0.2f;
+            float MaxX = 0.2f;
             float MinY = 15f;
             float MaxY = 30f;
-            float x_MinX = Random.Range(MinX, MaX);
-            float y_MinY = Random.Range(MinY, MaxY);
+            float forceX = Random.Range(MinX, MaxX);
+            float forceY = Random.Range(MinY, MaxY);
             // The impulse is nearly vertical, sideways between -0.2 and 0.2 and upward between 15
             // and 30.
-            temp_ui.GetComponent<Rigidbody2D>().AddForce(new Vector2(x_MinX, y_MinY), ForceMode2D.Impulse);
+            balloon.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
             // Setting velocity right after AddForce replaces the motion the impulse would give,
             // leaving only an upward speed between 0.1 and 4.
-            temp_ui.GetComponent<Rigidbody2D>().velocity = new Vector2(0, Random.Range(0.1f, 4));
+            balloon.GetComponent<Rigidbody2D>().velocity = new Vector2(0, Random.Range(0.1f, 4));
             Sequence sq = DOTween.Sequence();
             // This scales to one from the clone's copied prefab scale, so the prefab's scale sets
             // where the growth starts.
-            sq.Append(temp_ui.DOScale(Vector3.one, .5f));
+            sq.Append(balloon.DOScale(Vector3.one, .5f));
             sq.AppendCallback(delegate ()
             {
 
@@ -194,28 +194,28 @@ public class LevelUp2 : MonoBehaviour {
     public void ShowTrainLevelUp()
     {
         TexPath = "LevelUp2/LevelUp/";
-        int level = Random.Range(35, 40);
-        for (int i = 0; i < level; i++)
+        int balloonCount = Random.Range(35, 40);
+        for (int i = 0; i < balloonCount; i++)
         {
-            Transform temp_ui = Instantiate(bubblePrefab.gameObject).transform;
-            string count = Random.Range(1, 9).ToString();
-            string path = string.Format("LevelUp2/LevelUp/balloon{0}-1", count);
-            temp_ui.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(path);
-            temp_ui.name = count;
-            temp_ui.gameObject.SetActive(true);
-            temp_ui.parent = bubblePrefab.parent;
-            temp_ui.position = new Vector3(Random.Range(-8.0f, 12.0f),
+            Transform balloon = Instantiate(bubblePrefab.gameObject).transform;
+            string variant = Random.Range(1, 9).ToString();
+            string path = string.Format("LevelUp2/LevelUp/balloon{0}-1", variant);
+            balloon.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>(path);
+            balloon.name = variant;
+            balloon.gameObject.SetActive(true);
+            balloon.parent = bubblePrefab.parent;
+            balloon.position = new Vector3(Random.Range(-8.0f, 12.0f),
                 bubblePrefab.position.y, 0.0f);
             float MinX = -0.2f;
-            float MaX = 0.2f;
+            float MaxX = 0.2f;
             float MinY = 15f;
             float MaxY = 30f;
-            float x_MinX = Random.Range(MinX, MaX);
-            float y_MinY = Random.Range(MinY, MaxY);
-            temp_ui.GetComponent<Rigidbody2D>().AddForce(new Vector2(x_MinX, y_MinY), ForceMode2D.Impulse);
-            temp_ui.GetComponent<Rigidbody2D>().velocity = new Vector2(0, Random.Range(0.1f, 4));
+            float forceX = Random.Range(MinX, MaxX);
+            float forceY = Random.Range(MinY, MaxY);
+            balloon.GetComponent<Rigidbody2D>().AddForce(new Vector2(forceX, forceY), ForceMode2D.Impulse);
+            balloon.GetComponent<Rigidbody2D>().velocity = new Vector2(0, Random.Range(0.1f, 4));
             Sequence sq = DOTween.Sequence();
-            sq.Append(temp_ui.DOScale(Vector3.one, .5f));
+            sq.Append(balloon.DOScale(Vector3.one, .5f));
             sq.AppendCallback(delegate ()
             {
 

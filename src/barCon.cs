@@ -8,13 +8,11 @@ public class barCon : MonoBehaviour
     void Start()
     {
         var completeNum = PlayerPrefs.GetInt(transform.parent.name + "_" + GameData.Instance.difficultyLevel + "_completeNum");
-        // The cast makes this float division; integer division would give 0 until the count
-        // reaches 30.
-        transform.Find("main").GetComponent<Image>().fillAmount = (float)completeNum / 30f;
+        transform.Find("main").GetComponent<Image>().fillAmount = completeNum / 30f;
     }
     public void RefreshfillAmount()
     {
         var completeNum = PlayerPrefs.GetInt(transform.parent.name + "_" + GameData.Instance.difficultyLevel + "_completeNum");
-        transform.Find("main").GetComponent<Image>().fillAmount = (float)completeNum / 30f;
+        transform.Find("main").GetComponent<Image>().fillAmount = completeNum / 30f;
     }
 }

@@ -6,10 +6,10 @@ public class starCon : MonoBehaviour
     void Start()
     {
 
-        int num = PlayerPrefs.GetInt(GameData.Instance.gameType + "_" + GameData.Instance.difficultyLevel + "_" + transform.name);
-        if (num > 0)
+        int starCount = PlayerPrefs.GetInt(GameData.Instance.gameType + "_" + GameData.Instance.difficultyLevel + "_" + transform.name);
+        if (starCount > 0)
         {
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < starCount; i++)
             {
                 transform.Find("allstar/" + (i + 1).ToString() + "/main").gameObject.SetActive(true);
             }
