@@ -22,7 +22,7 @@ public class GameData
     public string gameType = string.Empty;
     public string difficultyLevel = "beginner";
     public string gamelevel = string.Empty;
-    private int GameTime = 0;
+    private int evaluteCallCount = 0;
     public bool showStar=false;
     public float designScale;
 
@@ -47,16 +47,16 @@ public class GameData
     {
         if (PlayerPrefs.GetInt("isEvalute")==0&&CalculateTime(PlayerPrefs.GetString("EvaluteTime")))
         {
-            if (GameTime > 2)
+            if (evaluteCallCount > 2)
             {
-                GameTime = 0;
+                evaluteCallCount = 0;
                 LorroFenUIManager.instance.ShowLorroFenEvalute(GameObject.Find("Canvas").transform);
                 // The prompt time is saved in a fixed format so CalculateTime can parse it again.
                 PlayerPrefs.SetString("EvaluteTime",DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"));
             }
             else
             {
-                GameTime = GameTime + 1;
+                evaluteCallCount = evaluteCallCount + 1;
             }
         }
     }
@@ -73,7 +73,7 @@ public class GameData
         }
         else
         {
-            if ((DateTime.Now - Convert.ToDateTime(time)).Days < 1)
+            if ((DateTime.Now - datetime).Days < 1)
             {
                 return false;
             }

@@ -55,7 +55,7 @@ public class GameManager : MonoBehaviour {
                 if (!GameObject.Find("Canvas/RelaxPage"))
                 {
                     relaxG = Resources.Load("UIPrefab/RelaxPage") as GameObject;
-                    relaxG = GameObject.Instantiate(relaxG, Vector3.zero, Quaternion.identity) as GameObject;
+                    relaxG = GameObject.Instantiate(relaxG, Vector3.zero, Quaternion.identity);
                     relaxG.name = "RelaxPage";
                     relaxG.transform.SetParent(GameObject.Find("Canvas").transform);
                     relaxG.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -146,7 +146,7 @@ public class GameManager : MonoBehaviour {
             }
             if (isshowEvalute)
             {
-                if ((DateTime.Now - Convert.ToDateTime(PlayerPrefs.GetString("intervalTime"))).TotalSeconds >= 5)
+                if ((DateTime.Now - datetime).TotalSeconds >= 5)
                 {
                     PlayerPrefs.SetInt("isEvalute", 1);
                     isshowEvalute = false;

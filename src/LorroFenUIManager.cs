@@ -44,16 +44,16 @@ public class LorroFenUIManager : MonoBehaviour {
                 // If the path is missing, Instantiate throws.
                 ExchangePrefab = Resources.Load<GameObject>("Lorrofen/UI_Exchange");
             }
-            GameObject prefab = GameObject.Instantiate(ExchangePrefab) as GameObject;
-            prefab.name = "UI_Exchange";
-            prefab.SetActive(true);
+            GameObject page = GameObject.Instantiate(ExchangePrefab);
+            page.name = "UI_Exchange";
+            page.SetActive(true);
             // The page is parented first and then its scale and offsets are reset. A zero
             // offsetMin and offsetMax stretch it over the canvas when its anchors stretch.
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
            
         }
     }
@@ -66,15 +66,15 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 AboutPagePrefab = Resources.Load<GameObject>("Lorrofen/UI_AboutUs");
             }
-            GameObject prefab = GameObject.Instantiate(AboutPagePrefab) as GameObject;
+            GameObject page = GameObject.Instantiate(AboutPagePrefab);
             // The name is fixed so other code can locate the page by path.
-            prefab.name = "AboutUs";
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            page.name = "AboutUs";
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         }
     }
 
@@ -86,14 +86,14 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 ADshowPrefab = Resources.Load<GameObject>("Lorrofen/UI_ADtip");
             }
-            GameObject prefab = GameObject.Instantiate(ADshowPrefab) as GameObject;
-            prefab.name = "ADTip";
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            GameObject page = GameObject.Instantiate(ADshowPrefab);
+            page.name = "ADTip";
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         }
     }
     public void ShowUnlockPage(Transform canvas)
@@ -104,14 +104,14 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 unlockPrefab = Resources.Load<GameObject>("Lorrofen/evaluteUnlock");
             }
-            GameObject prefab = GameObject.Instantiate(unlockPrefab) as GameObject;
-            prefab.name = "evaluteUnlock";
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            GameObject page = GameObject.Instantiate(unlockPrefab);
+            page.name = "evaluteUnlock";
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         }
     }
 
@@ -127,13 +127,13 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 shop1Prefab = Resources.Load<GameObject>("Lorrofen/UI_shop1");
             }
-            GameObject prefab = GameObject.Instantiate(shop1Prefab) as GameObject;
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
-            return prefab;
+            GameObject page = GameObject.Instantiate(shop1Prefab);
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            return page;
         }
         return null;
     }
@@ -146,13 +146,13 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 shop2Prefab = Resources.Load<GameObject>("Lorrofen/UI_shop2");
             }
-            GameObject prefab = GameObject.Instantiate(shop2Prefab) as GameObject;
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
-            return prefab;
+            GameObject page = GameObject.Instantiate(shop2Prefab);
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            return page;
         }
         return null;
     }
@@ -165,13 +165,13 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 shop3Prefab = Resources.Load<GameObject>("Lorrofen/UI_shop3");
             }
-            GameObject prefab = GameObject.Instantiate(shop3Prefab) as GameObject;
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
-            return prefab;
+            GameObject page = GameObject.Instantiate(shop3Prefab);
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            return page;
         }
         return null;
     }
@@ -186,14 +186,14 @@ public class LorroFenUIManager : MonoBehaviour {
             {
                 EvaluteLorroFenPrefab = Resources.Load<GameObject>("Lorrofen/UI_EvalutePage");
             }
-            GameObject prefab = GameObject.Instantiate(EvaluteLorroFenPrefab) as GameObject;
-            prefab.name = "Evalute";
-            prefab.SetActive(true);
-            prefab.transform.SetParent(canvas);
-            prefab.transform.localScale = Vector3.one;
-            prefab.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            prefab.GetComponent<RectTransform>().offsetMax = Vector2.zero;
-            prefab.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+            GameObject page = GameObject.Instantiate(EvaluteLorroFenPrefab);
+            page.name = "Evalute";
+            page.SetActive(true);
+            page.transform.SetParent(canvas);
+            page.transform.localScale = Vector3.one;
+            page.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+            page.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+            page.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         }
     }
 }
