@@ -18,23 +18,23 @@ public class LockCon : MonoBehaviour
             PluginManagerAD.Instance.currentTrans = transform;
             // The two remote switches pick which shop panel opens; with both off only a "coming
             // soon" hint is shown.
-            var b1 = IapManager.instance.SwitchState("pay_estimate");
-            var b2 = IapManager.instance.SwitchState("incentive_ad_2");
+            var payEstimate = IapManager.instance.SwitchState("pay_estimate");
+            var incentiveAd = IapManager.instance.SwitchState("incentive_ad_2");
             // Saved before the shop opens so a purchase knows which content to unlock.
             GameData.Instance.currentIapType = currentType;
-            if (b1 && b2)
+            if (payEstimate && incentiveAd)
             {
                 LorroFenUIManager.instance.ShowShop1(GameObject.Find("Canvas").transform);
             }
-            else if (!b1 && b2)
+            else if (!payEstimate && incentiveAd)
             {
                 LorroFenUIManager.instance.ShowShop2(GameObject.Find("Canvas").transform);
             }
-            else if (b1 && !b2)
+            else if (payEstimate && !incentiveAd)
             {
                 LorroFenUIManager.instance.ShowShop3(GameObject.Find("Canvas").transform);
             }
-            else if (!b1 && !b2)
+            else if (!payEstimate && !incentiveAd)
             {
                 PluginManager.Instance.ShowHint("即将开放，敬请期待");
             }

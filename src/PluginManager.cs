@@ -156,10 +156,8 @@ public class PluginManager : MonoBehaviour {
 		void OnIAPInfoGeted(string message) {
 			Debug.Log ("OnIAPInfoGeted.message: " + message);
 			var N = JSON.Parse (message).AsObject;
-			string product_id =  (string)N["product_id"];
-
-			var P = JSON.Parse (message).AsObject;
-			string price =  (string)P["product_price"];
+			string product_id = N["product_id"];
+			string price = N["product_price"];
 
 			if (OnIAPInfoGetedEvent != null) {
 				OnIAPInfoGetedEvent (product_id, price);
@@ -169,7 +167,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnPurchaseSuccess(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = (string)N["product_id"];
+			string pid = N["product_id"];
 			Debug.Log ("OnPurchaseSuccess: " + pid);
 			Debug.Log("OnPurchaseSuccessEvent: " + OnPurchaseSuccessEvent);
 			if (OnPurchaseSuccessEvent != null) {
@@ -179,7 +177,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnPurchaseFailed(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = (string)N["product_id"];
+			string pid = N["product_id"];
 			if (OnPurchaseFailedEvent != null) {
 				OnPurchaseFailedEvent (pid);
 			}
@@ -188,7 +186,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnPurchaseCancelled(string message) {
 				var N = JSON.Parse (message).AsObject;
-				string pid = (string)N["product_id"];
+				string pid = N["product_id"];
 				if (OnPurchaseCancelledEvent != null) {
 					OnPurchaseCancelledEvent (pid);
 				}
@@ -197,7 +195,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnRestoreFailed(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = (string)N["product_id"];
+			string pid = N["product_id"];
 			if (OnRestoreFailedEvent != null) {
 				OnRestoreFailedEvent (pid);
 			}
@@ -217,7 +215,7 @@ public class PluginManager : MonoBehaviour {
 				var productsName = JSON.Parse (message).AsObject ["product_ids"].AsArray;
 				string[] products = new string[productsName.Count];
 				for (int i = 0; i < productsName.Count; i++) {
-					products [i] = (string)productsName [i];
+					products [i] = productsName [i];
 				}
 				if (OnRestoreQuerySuccessEvent != null) {
 					OnRestoreQuerySuccessEvent (products);
@@ -227,7 +225,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnRestoreSuccess(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = (string)N["product_id"];
+			string pid = N["product_id"];
 
 			if (OnRestoreSuccessEvent != null) {
 				OnRestoreSuccessEvent (pid);
@@ -237,7 +235,7 @@ public class PluginManager : MonoBehaviour {
 
 		void OnRestoreCancelled(string message) {
 			var N = JSON.Parse (message).AsObject;
-			string pid = (string)N["product_id"];
+			string pid = N["product_id"];
 			if (OnRestoreCancelledEvent != null) {
 				OnRestoreCancelledEvent (pid);
 			}

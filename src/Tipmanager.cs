@@ -22,7 +22,7 @@ public class Tipmanager : MonoBehaviour {
     /// <summary>
     /// Prefab cached after the first Resources.Load, so later calls skip the load.
     /// </summary>
-    private static GameObject go;
+    private static GameObject tipPrefab;
 
     private string PrefabPath = "UIPrefab/tip";
 
@@ -30,37 +30,37 @@ public class Tipmanager : MonoBehaviour {
     /// Live marker instance. Null when none is shown, and Unity's null check also treats it as null
     /// after Destroy.
     /// </summary>
-    private static GameObject tipprefab;
+    private static GameObject tip;
 
     public void ShowMoveTip(Vector3 beginPos,Vector3 EndPos)
     {
-        if (go==null)
+        if (tipPrefab==null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
 
-        if (tipprefab == null)
+        if (tip == null)
         {
-            tipprefab = Instantiate(go);
+            tip = Instantiate(tipPrefab);
             // Z is forced to 0 so the marker sits on the 2D plane whatever depth the caller
             // passes.
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tip.transform.localScale = Vector3.one;
             // Two restart loops: slides begin to end twice, 1.5s each, then is destroyed after 3s.
-            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            tip.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
         else
         {
             // Kills the running tween without completing it, so the old OnComplete never fires to
             // destroy the marker being reused.
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
+            tip.transform.DOKill();
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tip.transform.DOMove(EndPos, 1.5f).SetLoops(2).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
 
@@ -68,29 +68,29 @@ public class Tipmanager : MonoBehaviour {
 
     public void ShowMoveTipOnce(Vector3 beginPos, Vector3 EndPos)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
 
-        if (tipprefab == null)
+        if (tip == null)
         {
-            tipprefab = Instantiate(go);
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
+            tip = Instantiate(tipPrefab);
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tip.transform.localScale = Vector3.one;
             // One pass only: 1.5s slide, then destroyed.
-            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(1).OnComplete(() =>
+            tip.transform.DOMove(EndPos, 1.5f).SetLoops(1).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
         else
         {
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.DOMove(EndPos, 1.5f).SetLoops(1).OnComplete(() =>
+            tip.transform.DOKill();
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tip.transform.DOMove(EndPos, 1.5f).SetLoops(1).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
 
@@ -98,30 +98,30 @@ public class Tipmanager : MonoBehaviour {
 
     public void ShowClickTip(Vector3 beginPos)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
 
-        if (tipprefab == null)
+        if (tip == null)
         {
-            tipprefab = Instantiate(go);
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
+            tip = Instantiate(tipPrefab);
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tip.transform.localScale = Vector3.one;
             // Four yoyo loops of 1s: up 0.5, down, up, down. It ends back at the start height
             // after 4s and is then destroyed.
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tip.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
         else
         {
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tip.transform.DOKill();
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 0);
+            tip.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
 
@@ -129,29 +129,29 @@ public class Tipmanager : MonoBehaviour {
 
     public void ShowClickTip(Vector3 beginPos,Vector3 offset)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
 
-        if (tipprefab == null)
+        if (tip == null)
         {
-            tipprefab = Instantiate(go);
+            tip = Instantiate(tipPrefab);
             // The offset shifts the start position, and the marker bobs 0.5 above that start.
-            tipprefab.transform.position = new Vector3(beginPos.x + offset.x , beginPos.y + offset.y, 0);
-            tipprefab.transform.localScale = Vector3.one;
-            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tip.transform.position = new Vector3(beginPos.x + offset.x , beginPos.y + offset.y, 0);
+            tip.transform.localScale = Vector3.one;
+            tip.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
         else
         {
-            tipprefab.transform.DOKill();
-            tipprefab.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
-            tipprefab.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tip.transform.DOKill();
+            tip.transform.position = new Vector3(beginPos.x + offset.x, beginPos.y + offset.y, 0);
+            tip.transform.DOMoveY(beginPos.y + offset.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
 
@@ -162,39 +162,39 @@ public class Tipmanager : MonoBehaviour {
     /// </summary>
     public void ShowClickTipUI(Vector3 beginPos,Transform trans = null)
     {
-        if (go == null)
+        if (tipPrefab == null)
         {
-            go = Resources.Load<GameObject>(PrefabPath);
+            tipPrefab = Resources.Load<GameObject>(PrefabPath);
         }
 
-        if (tipprefab == null)
+        if (tip == null)
         {
-            tipprefab = Instantiate(go);
+            tip = Instantiate(tipPrefab);
             if (trans != null)
             {
                 // SetParent keeps the world position by default, and the position is set right
                 // after anyway.
-                tipprefab.transform.SetParent(trans);
+                tip.transform.SetParent(trans);
             }        
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
-            tipprefab.transform.localScale = new Vector3(78,78,78);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tip.transform.localScale = new Vector3(78,78,78);
+            tip.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
         else
         {
-            tipprefab.transform.DOKill();
+            tip.transform.DOKill();
             if (trans!=null)
             {
-                tipprefab.transform.SetParent(trans);
+                tip.transform.SetParent(trans);
             }     
-            tipprefab.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
-            tipprefab.transform.localScale = new Vector3(78,78,78);
-            tipprefab.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
+            tip.transform.position = new Vector3(beginPos.x, beginPos.y, 10);
+            tip.transform.localScale = new Vector3(78,78,78);
+            tip.transform.DOMoveY(beginPos.y + 0.5f, 1f).SetLoops(4, LoopType.Yoyo).OnComplete(() =>
             {
-                Destroy(tipprefab);
+                Destroy(tip);
             });
         }
 
