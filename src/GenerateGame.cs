@@ -14,7 +14,7 @@ public class GenerateGame : MonoBehaviour
     public Transform dragTrans;
     public Transform drgonTrans;
     private Transform targetTrans;
-    GameObject go;
+    GameObject boxPrefab;
     private string targetTexpath = "Image/colors/level1/";
     private List<string> allbox = new List<string>();
     // Start is called before the first frame update
@@ -27,31 +27,31 @@ public class GenerateGame : MonoBehaviour
         dragTrans.GetComponent<UGUIDrag>().OnEndDragAction += OnEndDragTex;
         dragTrans.GetComponent<UGUIDrag>().OnPrevBeginDragAction += BeginDrag;
     }
-    private void BeginDrag(UGUIDrag sd, UnityEngine.EventSystems.PointerEventData pe)
+    private void BeginDrag(UGUIDrag drag, UnityEngine.EventSystems.PointerEventData eventData)
     {
         drgonTrans.GetComponent<Bones2D.Armature>().animator.CrossFade("wait", 0.01f);
     }
-    private void OnEndDragTex(UGUIDrag sd, UnityEngine.EventSystems.PointerEventData pe)
+    private void OnEndDragTex(UGUIDrag drag, UnityEngine.EventSystems.PointerEventData eventData)
     {
         // A drop counts only within 1 world unit of the current target; any other slot counts as
         // wrong.
-        if (Vector3.Distance(sd.transform.position, targetTrans.position) < 1f)
+        if (Vector3.Distance(drag.transform.position, targetTrans.position) < 1f)
         {
             // Turns off dragging until the next card has finished flipping in.
-            sd.GetComponent<UGUIDrag>().enabled = false;
-            if (go==null)
+            drag.GetComponent<UGUIDrag>().enabled = false;
+            if (boxPrefab==null)
             {
-                go = Resources.Load<GameObject>("Prefab/box");
+                boxPrefab = Resources.Load<GameObject>("Prefab/box");
             }
             AudioPlayer.Instance.PlaySound(GameData.Instance.GetRandomRightSound());
             UIManager.instance.ShowParticle3D(null, new Vector3(targetTrans.position.x, targetTrans.position.y, -2), "Particle/Prefab/Sparkleyellow");
             // Leaves a copy of the matched picture in the slot, since the drag card itself goes
             // back and is used again.
-            var cardbox = GameObject.Instantiate(go);
+            var cardbox = GameObject.Instantiate(boxPrefab);
             cardbox.transform.SetParent(targetTrans);
             cardbox.transform.localScale = Vector3.one;
             cardbox.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-            cardbox.transform.Find("main").GetComponent<Image>().sprite = sd.transform.Find("main").GetComponent<Image>().sprite;
+            cardbox.transform.Find("main").GetComponent<Image>().sprite = drag.transform.Find("main").GetComponent<Image>().sprite;
             drgonTrans.GetComponent<Bones2D.Armature>().animator.CrossFade("happy", 0.01f);
             dragTrans.GetComponent<UGUIDrag>().BackPosition();
             GenerateDragBox();
@@ -96,11 +96,11 @@ public class GenerateGame : MonoBehaviour
             }, 7f);
             return;
         }
-        var tarkey = Random.Range(0, allbox.Count);
-        dragTrans.Find("main").GetComponent<Image>().sprite = Resources.Load<Sprite>(targetTexpath + allbox[tarkey]);
-        targetTrans = chooseTrans.Find(allbox[tarkey]);
+        var targetIndex = Random.Range(0, allbox.Count);
+        dragTrans.Find("main").GetComponent<Image>().sprite = Resources.Load<Sprite>(targetTexpath + allbox[targetIndex]);
+        targetTrans = chooseTrans.Find(allbox[targetIndex]);
         // Removes by value, so slot names must be unique or the wrong entry may go.
-        allbox.Remove(allbox[tarkey]);
+        allbox.Remove(allbox[targetIndex]);
         // Starts edge-on (90° about Y) so the card looks as if it flips in.
         dragTrans.GetComponent<RectTransform>().rotation = Quaternion.Euler(0, 90, 0);
         dragTrans.GetComponent<RectTransform>().DORotateQuaternion(Quaternion.Euler(0, 0, 0), 0.5f).OnComplete(()=> 

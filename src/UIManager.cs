@@ -443,40 +443,40 @@ public class UIManager : MonoBehaviour
         // Range on integers excludes the upper bound, so header is 1, 2 or 3, each with a
         // one-in-three chance. With Path "a", header 2 loads drgonPrefab/a/girldrgon.
         var header = UnityEngine.Random.Range(1, 4);
-        GameObject scriptObj = null;
+        GameObject drgon = null;
         if (header == 1)
         {
-            scriptObj = Resources.Load<GameObject>("drgonPrefab/"+Path+"/boydrgon");
+            drgon = Resources.Load<GameObject>("drgonPrefab/"+Path+"/boydrgon");
         }
         else if(header==2)
         {
-            scriptObj = Resources.Load<GameObject>("drgonPrefab/" + Path + "/girldrgon");
+            drgon = Resources.Load<GameObject>("drgonPrefab/" + Path + "/girldrgon");
         }
         else
         {
-            scriptObj = Resources.Load<GameObject>("drgonPrefab/" + Path + "/greendrgon");
+            drgon = Resources.Load<GameObject>("drgonPrefab/" + Path + "/greendrgon");
         }
-        scriptObj = GameObject.Instantiate(scriptObj);
-        scriptObj.name = "drgon";
+        drgon = GameObject.Instantiate(drgon);
+        drgon.name = "drgon";
         // The prefab's anchored x and y are kept so the character appears where the prefab places
         // it, with z flattened to 0 after reparenting.
-        var pos = scriptObj.GetComponent<RectTransform>().anchoredPosition;
-        scriptObj.transform.SetParent(parent);
-        scriptObj.transform.localScale = Vector3.one;
-        scriptObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(pos.x, pos.y, 0);
+        var pos = drgon.GetComponent<RectTransform>().anchoredPosition;
+        drgon.transform.SetParent(parent);
+        drgon.transform.localScale = Vector3.one;
+        drgon.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(pos.x, pos.y, 0);
     }
 
     public void GenerateDrgon(Transform parent, string Path,string name)
     {
         // The prefab path is built as drgonPrefab/Path/name, so callers choose the exact character
         // instead of a random one.
-        var scriptObj = Resources.Load<GameObject>("drgonPrefab/" + Path + "/" + name);
-        scriptObj = GameObject.Instantiate(scriptObj);
-        scriptObj.name = "drgon";
-        var pos = scriptObj.GetComponent<RectTransform>().anchoredPosition;
-        scriptObj.transform.SetParent(parent);
-        scriptObj.transform.localScale = Vector3.one;
-        scriptObj.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(pos.x, pos.y, 0);
+        var drgon = Resources.Load<GameObject>("drgonPrefab/" + Path + "/" + name);
+        drgon = GameObject.Instantiate(drgon);
+        drgon.name = "drgon";
+        var pos = drgon.GetComponent<RectTransform>().anchoredPosition;
+        drgon.transform.SetParent(parent);
+        drgon.transform.localScale = Vector3.one;
+        drgon.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(pos.x, pos.y, 0);
     }
 
     

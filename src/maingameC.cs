@@ -6,24 +6,24 @@ using UnityEngine.UI;
 /// </summary>
 public class maingameC : MonoBehaviour
 {
-    GameObject go;
+    GameObject gamePrefab;
     void Start()
     {
         // The strings must match the saved difficulty exactly, including the "novlce" spelling;
-        // any other value leaves go null and Instantiate throws.
+        // any other value leaves gamePrefab null and Instantiate throws.
         switch (GameData.Instance.difficultyLevel)
         {
             case "beginner":
-                go = Resources.Load<GameObject>("Prefab/maingame/game_beginner");
+                gamePrefab = Resources.Load<GameObject>("Prefab/maingame/game_beginner");
                 break;
             case "novlce":
-                go = Resources.Load<GameObject>("Prefab/maingame/game_novlce");
+                gamePrefab = Resources.Load<GameObject>("Prefab/maingame/game_novlce");
                 break;
             case "skilled":
-                go = Resources.Load<GameObject>("Prefab/maingame/game_skilled");
+                gamePrefab = Resources.Load<GameObject>("Prefab/maingame/game_skilled");
                 break;
             case "expert":
-                go = Resources.Load<GameObject>("Prefab/maingame/game_expert");
+                gamePrefab = Resources.Load<GameObject>("Prefab/maingame/game_expert");
                 break;
         }
         GenerateGame();
@@ -40,7 +40,7 @@ public class maingameC : MonoBehaviour
     }
     public void GenerateGame()
     {
-        var game = GameObject.Instantiate(go);
+        var game = GameObject.Instantiate(gamePrefab);
         game.transform.SetParent(transform.Find("main"));
         game.transform.localScale = Vector3.one;
         game.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
